@@ -1,10 +1,11 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using Utility;
-using Inventory;
+using static Utility;
+using static Inventory;
 using Google2u;
 using System.Linq;
+using EventFunc = EffectManager.EventFunc;
 
 /// <summary>
 /// Album screen: shows album entries in a grid, reveals only cleared ones, and lets a revealed

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Utility;
+using static Utility;
 using System.Linq;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utility;
+using static Utility;
 
 /// <summary>
 /// Ending screen: adds one clear, unlocks the background for the highest ending reached, then

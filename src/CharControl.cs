@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's control state: death, holding breath and evading. The breath is held while the
+/// HOLD key is; the EVADE key starts an evade of evadeTime seconds, which costs stamina, only
+/// when StatusManager allows it. Nothing is taken in after death.
+/// </summary>
+public class CharControl : MonoBehaviour
+{
+	[SerializeField] private float evadeTime = 0.5f;
+
+	private bool isDead;
+	private float evadeEndTime = -1f;
+
+	void Update()
+	{
+		if (isDead)
+		{
+			return;
+		}
+
+		if (SettingManager.PlayerInstance().OnEvadeKey(true) && false == CheckEvadeState() && StatusManager.Instance.IsPlayerEvadePossible())
+		{
+			GetComponent<CharStatus>().OnReduceEvadeStamina();
+			evadeEndTime = Time.time + evadeTime;
+		}
+	}
+
+	public bool IsCheckDead()
+	{
+		return isDead;
+	}
+
+	/// <summary>
+	/// The player takes no more input and stops where he is.
+	/// </summary>
+	public void OnDead()
+	{
+		isDead = true;
+		evadeEndTime = -1f;
+		MoveChar moveChar = GetComponent<MoveChar>();
+		if (moveChar != null)
+		{
+			moveChar.StopMove();
+			moveChar.SetStateMode(MoveChar.ESTATE_MODE.DEAD);
+		}
+	}
+
+	public bool CheckHoldState()
+	{
+		return false == isDead && SettingManager.PlayerInstance().OnHoldKey(false);
+	}
+
+	public bool CheckEvadeState()
+	{
+		return Time.time < evadeEndTime;
+	}
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Where a monster or an NPC appears. When the spawn point becomes active it makes a copy of
+/// spawnPrefabs[NPCType] as its child 0, standing on Tile (raised by the monster offsets of the
+/// object settings). An NPC (IsNPC) is not tagged Enemy, so it is not taken for a monster.
+/// </summary>
+public class MonSpawn : MonoBehaviour
+{
+	public enum E_NpcSpawnType
+	{
+		Monster,
+		Npc
+	}
+
+	public GameObject Tile;
+	public int NPCType;
+	public bool IsNPC;
+
+	[SerializeField]
+	private GameObject[] spawnPrefabs;
+
+	void OnEnable()
+	{
+		// Only one copy: turning the spawn point off and on again keeps the one already made.
+		if(this.transform.childCount > 0)
+		{
+			return;
+		}
+
+		if(spawnPrefabs == null || NPCType < 0 || NPCType >= spawnPrefabs.Length || spawnPrefabs[NPCType] == null)
+		{
+			Utility.LogError("MonSpawn Not Found Prefab NPCType : " + NPCType);
+			return;
+		}
+
+		GameObject goSpawn = Instantiate(spawnPrefabs[NPCType]) as GameObject;
+		goSpawn.name = spawnPrefabs[NPCType].name;
+		goSpawn.transform.parent = this.transform;
+
+		Vector3 spawnPos = this.transform.position;
+		if(Tile != null)
+		{
+			spawnPos = Tile.transform.position;
+		}
+		goSpawn.transform.position = new Vector3(spawnPos.x,
+		                                         spawnPos.y + SettingManager.EtcObjectInstance().monsterPositionBaseY,
+		                                         spawnPos.z + SettingManager.EtcObjectInstance().monsterPositionBaseZ);
+		if(IsNPC)
+		{
+			goSpawn.tag = "Untagged";
+		}
+		Utility.Log("MonSpawn : " + goSpawn.name + " x : " + spawnPos.x);
+	}
+}

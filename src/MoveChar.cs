@@ -1,0 +1,293 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Moves the player and runs the events of the markers the player stands at.
+/// Walking: left and right held while in MOVE, fBaseSpeed units a second (runSpeedRate times that
+/// while running). Moving right gives a negative x scale, left a positive one: DataManager saves
+/// a negative x scale as direction 1 (right), so a direction d is shown as scale.x = -d * |scale.x|.
+/// Events at hand: the newest event whose marker is enabled is the active one; its func runs
+/// when its key goes down (W up, S down, E interaction) in MOVE. A DIALOGUE event's func is also
+/// run every frame while the player is in DIALOGUE (DialogueManager.EventProcess is called each
+/// frame until it returns false), and a cabinet's func runs by its key while hidden, to come out.
+/// </summary>
+public class MoveChar : MonoBehaviour
+{
+	public delegate void NavigatorFunc();
+
+	public enum ESTATE_MODE
+	{
+		MOVE,
+		INTERACTION,
+		SHOW_SYSTEM_TEXT,
+		DIALOGUE,
+		HIDE,
+		DEAD
+	}
+
+	public class NaviEvent
+	{
+		public int level;
+		public NavigatorFunc func;
+		public KeyCode key;
+		public EventNavigator.eEventNaviType eventNaviType;
+		public bool FirstShowEvent;
+		public bool noneKeyEnter;
+		public bool naviIsDiable;
+		public EventNavigator eventNavigator;
+		public NavigatorFunc ActiveEnterFunc;
+		public NavigatorFunc ActiveOutFunc;
+		public int atlasTextureNumber;
+	}
+
+	[SerializeField] private GameObject viewFlash;
+	[SerializeField] private GameObject visionIcon;
+	[SerializeField] private AudioListener audioListener;
+	[SerializeField] private float runSpeedRate = 2f;
+
+	private ESTATE_MODE stateMode = ESTATE_MODE.MOVE;
+	private bool isDontDownKey;
+	private bool isStopMove;
+	private bool isFlashKey;
+	private List<NaviEvent> naviEventList = new List<NaviEvent>();
+	private NaviEvent activeNaviEvent;
+	private CharStatus charStatus;
+	private CharControl charControl;
+	private BoxCollider boxCollider;
+
+	void Awake()
+	{
+		charStatus = GetComponent<CharStatus>();
+		charControl = GetComponent<CharControl>();
+		boxCollider = GetComponent<BoxCollider>();
+	}
+
+	public static MoveChar FindPlayer()
+	{
+		GameObject go = GameObject.FindGameObjectWithTag("Player");
+		if (go == null)
+		{
+			return null;
+		}
+		return go.GetComponent<MoveChar>();
+	}
+
+	void Update()
+	{
+		if (charControl.IsCheckDead())
+		{
+			return;
+		}
+
+		UpdateActiveNaviEvent(false);
+		SettingManager.PlayerSetting setting = SettingManager.PlayerInstance();
+
+		// The flash turns over once each time its key comes on.
+		bool flashKey = setting.OnFlashKey(false);
+		if (flashKey && false == isFlashKey && stateMode == ESTATE_MODE.MOVE)
+		{
+			viewFlash.SetActive(!viewFlash.activeSelf);
+		}
+		isFlashKey = flashKey;
+
+		bool isRun = false;
+		switch (stateMode)
+		{
+		case ESTATE_MODE.MOVE:
+			if (isDontDownKey)
+			{
+				break;
+			}
+			Walk(setting, out isRun);
+			if (activeNaviEvent != null && IsEventKeyDown(setting, activeNaviEvent.key))
+			{
+				activeNaviEvent.func();
+			}
+			break;
+		case ESTATE_MODE.DIALOGUE:
+			if (activeNaviEvent != null && activeNaviEvent.eventNaviType == EventNavigator.eEventNaviType.DIALOGUE)
+			{
+				activeNaviEvent.func();
+			}
+			break;
+		case ESTATE_MODE.HIDE:
+			if (false == isDontDownKey && activeNaviEvent != null
+				&& activeNaviEvent.eventNaviType == EventNavigator.eEventNaviType.HIDE_MOVE_CABINET
+				&& IsEventKeyDown(setting, activeNaviEvent.key))
+			{
+				activeNaviEvent.func();
+			}
+			break;
+		}
+
+		// Stamina drains while running or holding the breath, and cures otherwise.
+		bool isHold = charControl.CheckHoldState();
+		if ((isRun || isHold) && StatusManager.Instance.IsPlayerRunPossible())
+		{
+			StatusManager.Instance.SetPlayerRun();
+		}
+		else
+		{
+			StatusManager.Instance.SetPlayerStaminaCure();
+		}
+	}
+
+	private void Walk(SettingManager.PlayerSetting setting, out bool isRun)
+	{
+		isRun = false;
+		bool left = setting.OnLeftKey(false);
+		bool right = setting.OnRightKey(false);
+		if (left == right)
+		{
+			isStopMove = false;
+			return;
+		}
+		if (isStopMove)
+		{
+			return;
+		}
+
+		float direction = right ? 1f : -1f;
+		Vector3 scale = transform.localScale;
+		transform.localScale = new Vector3(-direction * Mathf.Abs(scale.x), scale.y, scale.z);
+
+		float speed = charStatus.fBaseSpeed;
+		if (setting.OnRunKey(false) && StatusManager.Instance.IsPlayerRunPossible())
+		{
+			isRun = true;
+			speed *= runSpeedRate;
+		}
+		transform.position = transform.position + new Vector3(direction * speed * Time.deltaTime, 0f, 0f);
+	}
+
+	private bool IsEventKeyDown(SettingManager.PlayerSetting setting, KeyCode key)
+	{
+		switch (key)
+		{
+		case KeyCode.W:
+			return setting.OnUpKey(true);
+		case KeyCode.S:
+			return setting.OnDownKey(true);
+		case KeyCode.E:
+			return setting.OnInteractionKey(true);
+		}
+		return false;
+	}
+
+	public void SetVisionIconActive(bool isActive)
+	{
+		visionIcon.SetActive(isActive);
+	}
+
+	public void SetStateMode(ESTATE_MODE mode)
+	{
+		stateMode = mode;
+	}
+
+	public void SetAudioListenerEnable(bool isEnable)
+	{
+		audioListener.enabled = isEnable;
+	}
+
+	public bool IsFlashOn()
+	{
+		return viewFlash.activeSelf;
+	}
+
+	public void SetDontDownKeyForEvent(bool isDont)
+	{
+		isDontDownKey = isDont;
+	}
+
+	/// <summary>
+	/// Makes the newest enabled event the active one, running the out func of the one before and
+	/// the enter func of the new one when it changes; b runs the enter func again even if not.
+	/// </summary>
+	public void UpdateActiveNaviEvent(bool b)
+	{
+		NaviEvent newActive = null;
+		for (int i = naviEventList.Count - 1; i >= 0; --i)
+		{
+			if (false == naviEventList[i].naviIsDiable)
+			{
+				newActive = naviEventList[i];
+				break;
+			}
+		}
+
+		if (newActive == activeNaviEvent && false == b)
+		{
+			return;
+		}
+
+		if (activeNaviEvent != null && newActive != activeNaviEvent && activeNaviEvent.ActiveOutFunc != null)
+		{
+			activeNaviEvent.ActiveOutFunc();
+		}
+		activeNaviEvent = newActive;
+		if (activeNaviEvent != null && activeNaviEvent.ActiveEnterFunc != null)
+		{
+			activeNaviEvent.ActiveEnterFunc();
+		}
+	}
+
+	/// <summary>
+	/// A marker holds one event at a time: the one it adds replaces any it added before.
+	/// </summary>
+	public void AddNaviEvent(NaviEvent naviEvent)
+	{
+		naviEventList.RemoveAll(e => e == naviEvent || e.eventNavigator == naviEvent.eventNavigator);
+		naviEventList.Add(naviEvent);
+		UpdateActiveNaviEvent(false);
+	}
+
+	public void RemoveEvent(NaviEvent naviEvent)
+	{
+		if (naviEventList.Remove(naviEvent))
+		{
+			UpdateActiveNaviEvent(false);
+		}
+	}
+
+	public bool ContainsEvent(NaviEvent naviEvent)
+	{
+		return naviEventList.Contains(naviEvent);
+	}
+
+	/// <summary>
+	/// Goes into hiding from MOVE, or out of it: while hidden the player does not walk and his box
+	/// is off, so no monster's trigger finds him. False in any other state.
+	/// </summary>
+	public bool HideModeOnOff()
+	{
+		if (stateMode == ESTATE_MODE.MOVE)
+		{
+			StopMove();
+			stateMode = ESTATE_MODE.HIDE;
+		}
+		else if (stateMode == ESTATE_MODE.HIDE)
+		{
+			stateMode = ESTATE_MODE.MOVE;
+		}
+		else
+		{
+			return false;
+		}
+
+		boxCollider.enabled = stateMode == ESTATE_MODE.MOVE;
+		return true;
+	}
+
+	/// <summary>
+	/// Stops walking until the walking keys are let go.
+	/// </summary>
+	public void StopMove()
+	{
+		isStopMove = true;
+	}
+
+	public void OnReduceStairStamina()
+	{
+		GetComponent<CharStatus>().OnReduceStairStamina();
+	}
+}
