@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's control state: death, holding breath and evading. The breath is held while the
-/// HOLD key is; the EVADE key starts an evade of evadeTime seconds, which costs stamina, only
+/// The player's control state: death, holding breath and evading. The breath is held from the
+/// frame the HOLD key goes down to the frame it goes up; the EVADE key starts an evade of evadeTime seconds, which costs stamina, only
 /// when StatusManager allows it. Nothing is taken in after death.
 /// </summary>
 public class CharControl : MonoBehaviour
@@ -10,6 +10,7 @@ public class CharControl : MonoBehaviour
 	[SerializeField] private float evadeTime = 0.5f;
 
 	private bool isDead;
+	private bool isHoldKey;
 	private float evadeEndTime = -1f;
 
 	void Update()
@@ -18,6 +19,8 @@ public class CharControl : MonoBehaviour
 		{
 			return;
 		}
+
+		isHoldKey = MoveChar.IsHeld(isHoldKey, SettingManager.PlayerInstance().OnHoldKey(true), SettingManager.PlayerInstance().OnHoldKey(false));
 
 		if (SettingManager.PlayerInstance().OnEvadeKey(true) && false == CheckEvadeState() && StatusManager.Instance.IsPlayerEvadePossible())
 		{
@@ -48,7 +51,7 @@ public class CharControl : MonoBehaviour
 
 	public bool CheckHoldState()
 	{
-		return false == isDead && SettingManager.PlayerInstance().OnHoldKey(false);
+		return false == isDead && isHoldKey;
 	}
 
 	public bool CheckEvadeState()

@@ -78,10 +78,11 @@ public class InputManager : MonoBehaviour
 	// every script sees the same state whichever runs first.
 	int stateFrame = -1;
 	bool[] pressed = new bool[actionKeys.Length];
-	// Held down, or let go in this frame.
 	bool[] released = new bool[actionKeys.Length];
 	// Actions held down by a touch (a marker or a slot) until ReleaseButton.
 	bool[] touched = new bool[actionKeys.Length];
+	// Touches let go by ReleaseButton: RELEASED in the next frame, as a key that goes up.
+	bool[] letGo = new bool[actionKeys.Length];
 
 	ArrowSelecter arrowSelecter;
 
@@ -117,18 +118,18 @@ public class InputManager : MonoBehaviour
 		for (int i = 0; i < actionKeys.Length; i++)
 		{
 			pressed[i] = false;
-			released[i] = touched[i];
+			released[i] = letGo[i];
+			letGo[i] = false;
 			foreach (KeyCode key in actionKeys[i])
 			{
 				pressed[i] |= Input.GetKeyDown(key);
-				released[i] |= Input.GetKey(key) || Input.GetKeyUp(key);
+				released[i] |= Input.GetKeyUp(key);
 			}
 		}
 	}
 
 	/// <summary>
-	/// PRESSED is true in the frame the action goes down. RELEASED is true while it is held and in the
-	/// frame it goes up: the game walks, runs and holds its breath by it, and reads a key's release by it.
+	/// PRESSED is true in the frame the action goes down, RELEASED in the frame it goes up.
 	/// </summary>
 	public bool isAction(T_PRESS_TYPE pressType, T_ACTION action)
 	{
@@ -145,7 +146,6 @@ public class InputManager : MonoBehaviour
 
 		touched[(int)action] = true;
 		pressed[(int)action] = true;
-		released[(int)action] = true;
 	}
 
 	/// <summary>
@@ -156,6 +156,7 @@ public class InputManager : MonoBehaviour
 		ReadKeys();
 
 		pressed[(int)action] = false;
+		letGo[(int)action] = touched[(int)action];
 		touched[(int)action] = false;
 	}
 

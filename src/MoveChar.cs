@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Moves the player and runs the events of the markers the player stands at.
-/// Walking: left and right held while in MOVE, fBaseSpeed units a second (runSpeedRate times that
+/// Walking: left or right held (from its key going down to its key going up) while in MOVE, fBaseSpeed units a second (runSpeedRate times that
 /// while running). Moving right gives a negative x scale, left a positive one: DataManager saves
 /// a negative x scale as direction 1 (right), so a direction d is shown as scale.x = -d * |scale.x|.
 /// Events at hand: the newest event whose marker is enabled is the active one; its func runs
@@ -47,8 +47,10 @@ public class MoveChar : MonoBehaviour
 
 	private ESTATE_MODE stateMode = ESTATE_MODE.MOVE;
 	private bool isDontDownKey;
-	private bool isStopMove;
-	private bool isFlashKey;
+	// Walking and running keys held: set in the frame a key goes down, cleared in the frame it goes up.
+	private bool isLeftKey;
+	private bool isRightKey;
+	private bool isRunKey;
 	private List<NaviEvent> naviEventList = new List<NaviEvent>();
 	private NaviEvent activeNaviEvent;
 	private CharStatus charStatus;
@@ -81,14 +83,15 @@ public class MoveChar : MonoBehaviour
 
 		UpdateActiveNaviEvent(false);
 		SettingManager.PlayerSetting setting = SettingManager.PlayerInstance();
+		isLeftKey = IsHeld(isLeftKey, setting.OnLeftKey(true), setting.OnLeftKey(false));
+		isRightKey = IsHeld(isRightKey, setting.OnRightKey(true), setting.OnRightKey(false));
+		isRunKey = IsHeld(isRunKey, setting.OnRunKey(true), setting.OnRunCancelKey());
 
-		// The flash turns over once each time its key comes on.
-		bool flashKey = setting.OnFlashKey(false);
-		if (flashKey && false == isFlashKey && stateMode == ESTATE_MODE.MOVE)
+		// The flash turns over each time its key is let go.
+		if (setting.OnFlashKey(false) && stateMode == ESTATE_MODE.MOVE)
 		{
 			viewFlash.SetActive(!viewFlash.activeSelf);
 		}
-		isFlashKey = flashKey;
 
 		bool isRun = false;
 		switch (stateMode)
@@ -132,27 +135,28 @@ public class MoveChar : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Whether a key is held, from the frames it goes down (PRESSED) and up (RELEASED).
+	/// </summary>
+	internal static bool IsHeld(bool wasHeld, bool pressed, bool released)
+	{
+		return pressed || (wasHeld && false == released);
+	}
+
 	private void Walk(SettingManager.PlayerSetting setting, out bool isRun)
 	{
 		isRun = false;
-		bool left = setting.OnLeftKey(false);
-		bool right = setting.OnRightKey(false);
-		if (left == right)
-		{
-			isStopMove = false;
-			return;
-		}
-		if (isStopMove)
+		if (isLeftKey == isRightKey)
 		{
 			return;
 		}
 
-		float direction = right ? 1f : -1f;
+		float direction = isRightKey ? 1f : -1f;
 		Vector3 scale = transform.localScale;
 		transform.localScale = new Vector3(-direction * Mathf.Abs(scale.x), scale.y, scale.z);
 
 		float speed = charStatus.fBaseSpeed;
-		if (setting.OnRunKey(false) && StatusManager.Instance.IsPlayerRunPossible())
+		if (isRunKey && StatusManager.Instance.IsPlayerRunPossible())
 		{
 			isRun = true;
 			speed *= runSpeedRate;
@@ -279,11 +283,12 @@ public class MoveChar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops walking until the walking keys are let go.
+	/// Stops walking until a walking key goes down again.
 	/// </summary>
 	public void StopMove()
 	{
-		isStopMove = true;
+		isLeftKey = false;
+		isRightKey = false;
 	}
 
 	public void OnReduceStairStamina()

@@ -79,7 +79,7 @@ public class PlayerTests : GameTest
         Play();
         // Holding the breath drains one a tick; the warning heartbeat starts under the run value.
         Engine.Press(KeyCode.H);
-        Engine.Seconds(1f);
+        Engine.Seconds(1.02f);
         Engine.Release(KeyCode.H);
         Engine.Frame();
         Assert.Equal(40, Status.GetPlayerCurStamina());
@@ -176,7 +176,7 @@ public class PlayerTests : GameTest
         // Dead already: a blight that takes the last life again starts nothing.
         Status.SetPlayerAddDebuff(Debuff.E_Debuff.Blighted);
         Engine.Seconds(2f);
-        Assert.Single(Engine.Sounds.Where(s => s == "GameOver"));
+        Assert.Single(Engine.Sounds, s => s == "GameOver");
         NoExceptions();
     }
 

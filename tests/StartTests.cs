@@ -259,11 +259,9 @@ public class StartTests : GameTest
         Engine.Press(KeyCode.D);
         Engine.Frame();
         Assert.True(pressed(InputManager.T_ACTION.RIGHT));
-        Assert.True(released(InputManager.T_ACTION.RIGHT));
-        Assert.False(pressed(InputManager.T_ACTION.LEFT));
+        Assert.False(released(InputManager.T_ACTION.RIGHT) || pressed(InputManager.T_ACTION.LEFT));
         Engine.Frame();
-        Assert.False(pressed(InputManager.T_ACTION.RIGHT));
-        Assert.True(released(InputManager.T_ACTION.RIGHT));
+        Assert.False(pressed(InputManager.T_ACTION.RIGHT) || released(InputManager.T_ACTION.RIGHT));
         Engine.Release(KeyCode.D);
         Engine.Frame();
         Assert.True(released(InputManager.T_ACTION.RIGHT));
@@ -281,18 +279,20 @@ public class StartTests : GameTest
         input.TouchButton(InputManager.T_ACTION.RUN);
         Assert.True(pressed(InputManager.T_ACTION.RUN));
         Engine.Frame();
-        Assert.False(pressed(InputManager.T_ACTION.RUN));
-        Assert.True(released(InputManager.T_ACTION.RUN));
+        Assert.False(pressed(InputManager.T_ACTION.RUN) || released(InputManager.T_ACTION.RUN));
         input.ReleaseButton(InputManager.T_ACTION.RUN);
+        Assert.False(released(InputManager.T_ACTION.RUN));
+        Engine.Frame();
         Assert.True(released(InputManager.T_ACTION.RUN));
         Engine.Frame();
         Assert.False(released(InputManager.T_ACTION.RUN));
 
+        // Closing the mobile actions lets go of every touch, and only of touches.
         input.TouchButton(InputManager.T_ACTION.FLASH);
-        input.TouchButton(InputManager.T_ACTION.HOLD);
         input.CloseMobileAction();
         Engine.Frame();
-        Assert.False(released(InputManager.T_ACTION.FLASH) || released(InputManager.T_ACTION.HOLD));
+        Assert.True(released(InputManager.T_ACTION.FLASH));
+        Assert.False(released(InputManager.T_ACTION.HOLD));
         Assert.False(input.isPad());
         NoExceptions();
     }

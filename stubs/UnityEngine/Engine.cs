@@ -556,6 +556,9 @@ namespace UnityEngine.StandIn
                     state.stack.Push(nested);
                     continue;
                 }
+                // Waiting coroutines resume in the order they began to wait, as in Unity's queue.
+                coroutines.Remove(state);
+                coroutines.Add(state);
                 return;
             }
         }
