@@ -60,9 +60,6 @@ public class ActiveWheel : MonoBehaviour
 
 	void StartWheel(string spriteName, ref AudioSource audioSource, ref AudioClip clip, bool isCustomSlotSpeed, float plusValue, float minusValue, Transform target, MoveChar.NavigatorFunc successFunc, MoveChar.NavigatorFunc failFunc)
 	{
-		// A wheel still running for another marker fails first.
-		StopWheel();
-
 		this.plusValue = isCustomSlotSpeed ? plusValue : defaultPlusValue;
 		this.minusValue = isCustomSlotSpeed ? minusValue : defaultMinusValue;
 		this.successFunc = successFunc;

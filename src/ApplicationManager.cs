@@ -36,10 +36,9 @@ public class ApplicationManager : MonoBehaviour
 	{
 		DontDestroyOnLoad(gameObject);
 
-		// CheatManager.Init and LocalizationManager.Init set the other flags from the Inspector and the options.
+		// CheatManager.Init sets the cheat flags; DialogueManager.Init reads the language before
+		// LocalizationManager.Init sets it from the options, so it starts as on a first run.
 		isFirstViewSiPage = true;
-		isNotDeadMode = false;
-		forceUnlimitRun = false;
 		forceLanguege = E_Languege.English;
 
 		GameObject goManager = Instantiate(Resources.Load<GameObject>("Prefab/Manager"));

@@ -45,9 +45,6 @@ public class AudioManager : MonoBehaviour
 	Dictionary<E_FxSound, AudioSource> effectBgmList = new Dictionary<E_FxSound, AudioSource>();
 	Dictionary<E_FxSound, AudioSource> monsterEffectBgmList = new Dictionary<E_FxSound, AudioSource>();
 
-	float musicVolume = 1f;
-	float fxVolume = 1f;
-
 	static AudioManager instance_ = null;
 
 	static void Load(GameObject go)
@@ -63,27 +60,18 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Running it again applies the volumes saved in the options to every source.
-	/// </summary>
 	public void Init()
 	{
 		Load(this.gameObject);
-		SetVolume();
 	}
 
 	/// <summary>
-	/// Before DataManager's Init (ScriptManager runs it after this one) the volumes stay as they were.
+	/// Every sound takes the volumes saved in the options when it starts.
 	/// </summary>
 	void SetVolume()
 	{
-		if (DataManager.Instance != null)
-		{
-			musicVolume = DataManager.Instance.GetMusicVolumeValue();
-			fxVolume = DataManager.Instance.GetFxVolumeValue();
-		}
-
-		bgmSource.volume = musicVolume;
+		float fxVolume = DataManager.Instance.GetFxVolumeValue();
+		bgmSource.volume = DataManager.Instance.GetMusicVolumeValue();
 		fxSource.volume = fxVolume;
 		foreach (AudioSource source in loopRoot.GetComponents<AudioSource>())
 		{
@@ -132,7 +120,6 @@ public class AudioManager : MonoBehaviour
 
 		SetVolume();
 		bgmSource.clip = clip;
-		bgmSource.loop = true;
 		bgmSource.Play(delay);
 	}
 
@@ -165,7 +152,6 @@ public class AudioManager : MonoBehaviour
 	{
 		SetVolume();
 		fxSource.clip = clip;
-		fxSource.loop = false;
 		fxSource.Play();
 	}
 
@@ -191,7 +177,7 @@ public class AudioManager : MonoBehaviour
 		AudioSource source = loopRoot.AddComponent<AudioSource>();
 		source.clip = fxSounds[(int)fx];
 		source.loop = true;
-		source.volume = fxVolume;
+		SetVolume();
 		source.Play();
 		list.Add(fx, source);
 	}

@@ -14,22 +14,18 @@ public static class AudioSourceUtil
 		{
 			audioSource = go.AddComponent<AudioSource>();
 		}
-		audioSource.playOnAwake = false;
 		audioSource.loop = isLoop;
 	}
 
 	/// <summary>
-	/// Plays the clip on the source at the effect volume of the options; nothing without a clip or a source.
+	/// Plays the clip on the source at the effect volume of the options; nothing without a clip.
 	/// </summary>
 	public static void PlayFx(ref AudioSource audioSource, ref AudioClip clip, bool isLoop)
 	{
-		if (audioSource == null || clip == null)
+		if (clip == null)
 			return;
 
-		if (DataManager.Instance != null)
-		{
-			audioSource.volume = DataManager.Instance.GetFxVolumeValue();
-		}
+		audioSource.volume = DataManager.Instance.GetFxVolumeValue();
 		audioSource.clip = clip;
 		audioSource.loop = isLoop;
 		audioSource.Play();

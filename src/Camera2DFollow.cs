@@ -8,12 +8,11 @@ public class Camera2DFollow : MonoBehaviour
 	private Transform target;
 
 	/// <summary>
-	/// Follows the player when one is already in the scene; SetTarget gives it another target later.
+	/// Runs at the start, before any scene: SceneManagerComa gives the camera the player as its target
+	/// when a scene with the player loads.
 	/// </summary>
 	public void Init()
 	{
-		GameObject goPlayer = GameObject.FindGameObjectWithTag("Player");
-		SetTarget(goPlayer != null ? goPlayer.transform : null);
 	}
 
 	public void SetTarget(Transform target)

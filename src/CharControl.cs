@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's control state: death, holding breath and evading. The breath is held from the
-/// frame the HOLD key goes down to the frame it goes up; the EVADE key starts an evade of evadeTime seconds, which costs stamina, only
-/// when StatusManager allows it. Nothing is taken in after death.
+/// frame the HOLD key goes down to the frame it goes up; the EVADE key starts an evade of evadeTime
+/// seconds, which costs stamina, only when StatusManager allows it. Nothing is taken in after death.
 /// </summary>
 public class CharControl : MonoBehaviour
 {
@@ -35,18 +35,11 @@ public class CharControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player takes no more input and stops where he is.
+	/// The player takes no more input and stops where he is (MoveChar stops while IsCheckDead).
 	/// </summary>
 	public void OnDead()
 	{
 		isDead = true;
-		evadeEndTime = -1f;
-		MoveChar moveChar = GetComponent<MoveChar>();
-		if (moveChar != null)
-		{
-			moveChar.StopMove();
-			moveChar.SetStateMode(MoveChar.ESTATE_MODE.DEAD);
-		}
 	}
 
 	public bool CheckHoldState()

@@ -25,8 +25,6 @@ public class DBRoader : MonoBehaviour
 		}
 	}
 
-	bool isLoaded = false;
-
 	// Text and CharNameText: one column a language, named as GoogleLanguages.Language without its 'e' (EN, KO...).
 	string[] textHeader;
 	Dictionary<string, string[]> textTable;
@@ -46,15 +44,11 @@ public class DBRoader : MonoBehaviour
 	List<DebuffListRow> debuffList;
 
 	/// <summary>
-	/// Registers the loader and reads every table; a later call reads nothing again.
+	/// Registers the loader and reads every table.
 	/// </summary>
 	public void Init()
 	{
 		Load(this.gameObject);
-
-		if (isLoaded)
-			return;
-		isLoaded = true;
 
 		List<string[]> t = ReadTable("Text");
 		textHeader = t[0];
@@ -259,9 +253,9 @@ public class DBRoader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The rows of a table without its header.
+	/// The rows of a table without its header; QuestManager reads its quest IDs here too.
 	/// </summary>
-	static List<string[]> Rows(string name)
+	internal static List<string[]> Rows(string name)
 	{
 		List<string[]> table = ReadTable(name);
 		table.RemoveAt(0);

@@ -38,16 +38,11 @@ public class DestroyForQuestEvent : MonoBehaviour
 			return;
 		}
 
-		isCheck = false;
 		Utility.Log("DestroyForQuestEvent quest : " + destroyQuestId);
 		foreach(GameObject go in destroyObjects)
 		{
-			if(go != null)
-			{
-				Destroy(go);
-			}
+			Destroy(go);
 		}
-		destroyObjects.Clear();
 		Destroy(this.gameObject);
 	}
 }

@@ -104,9 +104,6 @@ public class InputManager : MonoBehaviour
 	public void Init()
 	{
 		Load(this.gameObject);
-
-		stateFrame = -1;
-		touched = new bool[actionKeys.Length];
 	}
 
 	void ReadKeys()

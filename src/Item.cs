@@ -8,7 +8,6 @@ public class Item
 {
 	public enum E_ItemType
 	{
-		None,
 		Normal,
 		Note,
 		Coin

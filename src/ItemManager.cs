@@ -106,14 +106,13 @@ public class ItemManager : MonoBehaviour
 			return;
 		}
 
-		int maxCount = Mathf.Max(1, row.MaxCount);
 		foreach (Item item in itemList)
 		{
 			if (count <= 0)
 				break;
-			if (!item.id.Equals(itemId) || item.count >= maxCount)
+			if (!item.id.Equals(itemId) || item.count >= row.MaxCount)
 				continue;
-			int add = Mathf.Min(count, maxCount - item.count);
+			int add = Mathf.Min(count, row.MaxCount - item.count);
 			item.count += add;
 			count -= add;
 		}
@@ -123,7 +122,7 @@ public class ItemManager : MonoBehaviour
 			Item item = new Item();
 			item.id = itemId;
 			item.itemRow = row;
-			item.count = Mathf.Min(count, maxCount);
+			item.count = Mathf.Min(count, row.MaxCount);
 			count -= item.count;
 			itemList.Add(item);
 		}
@@ -167,8 +166,6 @@ public class ItemManager : MonoBehaviour
 		outerBagList = new List<Item>();
 		foreach (Item item in itemList)
 		{
-			if (item.itemRow == null)
-				continue;
 			if (item.itemRow.BagType.Equals(E_ItemInvenType.INNER_BAG.ToString()))
 				innerBagList.Add(item);
 			else if (item.itemRow.BagType.Equals(E_ItemInvenType.OUTER_BAG.ToString()))
@@ -195,11 +192,11 @@ public class ItemManager : MonoBehaviour
 		int used = 0;
 		foreach (Item item in itemList)
 		{
-			if (item.itemRow == null || !item.itemRow.BagType.Equals(row.BagType))
+			if (!item.itemRow.BagType.Equals(row.BagType))
 				continue;
 			used++;
 			if (item.id.Equals(itemId))
-				room += Mathf.Max(1, row.MaxCount) - item.count;
+				room += row.MaxCount - item.count;
 		}
 
 		if (room >= count)

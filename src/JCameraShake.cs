@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shakes the camera it is added to.
+/// Shakes the game camera; it may be added to any object.
 /// </summary>
 public class JCameraShake : MonoBehaviour
 {
@@ -11,10 +11,8 @@ public class JCameraShake : MonoBehaviour
 		eDownShake
 	}
 
-	[SerializeField]
-	private float shakeTime = 0.3f;
-	[SerializeField]
-	private float shakeAmount = 5f;
+	const float shakeTime = 0.3f;
+	const float shakeAmount = 5f;
 
 	private ShakeState state = ShakeState.eNone;
 	private float elapsed;
@@ -28,13 +26,9 @@ public class JCameraShake : MonoBehaviour
 	/// </summary>
 	public void SetShake(ShakeState state)
 	{
-		Camera2DFollow camera2dFollow = FindObjectOfType<Camera2DFollow>();
-		if (camera2dFollow == null)
-			return;
-
 		if (this.state == ShakeState.eNone)
 		{
-			cameraTm = camera2dFollow.transform;
+			cameraTm = FindObjectOfType<Camera2DFollow>().transform;
 			offset = Vector3.zero;
 			shakenPosition = cameraTm.position;
 		}
@@ -47,7 +41,7 @@ public class JCameraShake : MonoBehaviour
 	/// </summary>
 	void LateUpdate()
 	{
-		if (state == ShakeState.eNone || cameraTm == null)
+		if (state == ShakeState.eNone)
 			return;
 
 		// Unmoved since the last shake step, the camera still carries that step's offset.

@@ -19,22 +19,9 @@ public class LocalizationLabel : MonoBehaviour
 
 	void OnEnable()
 	{
-		SetText();
-	}
-
-	/// <summary>
-	/// Again at Start: a label made before the texts were read gets its text here.
-	/// </summary>
-	void Start()
-	{
-		SetText();
-	}
-
-	void SetText()
-	{
 		UILabel label = GetComponent<UILabel>();
 
-		if (!string.IsNullOrEmpty(textId) && DBRoader.Instance != null)
+		if (!string.IsNullOrEmpty(textId))
 		{
 			label.text = DBRoader.Instance.GetText(textId);
 		}

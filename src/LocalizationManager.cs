@@ -11,7 +11,6 @@ public class LocalizationManager : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		GoogleLanguages.Language language = (GoogleLanguages.Language)DataManager.Instance.GetLanguageValue();
-		ApplicationManager.forceLanguege = (ApplicationManager.E_Languege)(int)language;
+		ApplicationManager.forceLanguege = (ApplicationManager.E_Languege)DataManager.Instance.GetLanguageValue();
 	}
 }

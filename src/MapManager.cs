@@ -9,8 +9,7 @@ public class MapManager : MonoBehaviour
 {
 	public enum E_MapGroundType
 	{
-		Normal,
-		Wood
+		Normal
 	}
 
 	[SerializeField]

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Moves a monster or an NPC along its way points. OnPatrol walks the MonWayPoint objects under
-/// NPCWayPointGroup in order, MoveTotalCount of them in all (0: without end), calling the arrive
-/// function at each and the end function after the last. OnAlarm sends it first to where the player
-/// stood when the alarm rang; a patrol goes on after that. Only x changes: the floor is a line.
+/// NPCWayPointGroup in order, MoveTotalCount of them in all, calling the arrive function at each
+/// and the end function after the last. OnAlarm sends it first to where the player stood when the
+/// alarm rang; a patrol goes on after that. Only x changes: the floor is a line.
 /// </summary>
 public class MonControl : MonoBehaviour
 {
@@ -47,21 +47,8 @@ public class MonControl : MonoBehaviour
 
 	public void OnPatrol(float delay)
 	{
-		if(NPCWayPointGroup == null)
-		{
-			Utility.LogError("Not Found NPCWayPointGroup : " + this.gameObject.name);
-			return;
-		}
-
 		wayPoints = NPCWayPointGroup.GetComponentsInChildren<MonWayPoint>(true);
-		if(wayPoints.Length == 0)
-		{
-			Utility.LogError("Not Found MonWayPoint : " + NPCWayPointGroup.name);
-			return;
-		}
-
-		MonWayPointGroup wayPointGroup = NPCWayPointGroup.GetComponent<MonWayPointGroup>();
-		moveTotalCount = (wayPointGroup != null) ? wayPointGroup.MoveTotalCount : 0;
+		moveTotalCount = NPCWayPointGroup.GetComponent<MonWayPointGroup>().MoveTotalCount;
 		wayPointIndex = 0;
 		moveCount = 0;
 		patrolStartTime = Time.time + delay;
@@ -70,15 +57,8 @@ public class MonControl : MonoBehaviour
 
 	public void OnAlarm()
 	{
-		GameObject goPlayer = GameObject.FindWithTag("Player");
-		if(goPlayer == null)
-		{
-			Utility.LogError("OnAlarm Not Found Player");
-			return;
-		}
-
 		Utility.Log("OnAlarm : " + this.gameObject.name);
-		alarmTargetX = goPlayer.transform.position.x;
+		alarmTargetX = MoveChar.FindPlayer().transform.position.x;
 		isAlarm = true;
 	}
 
@@ -107,7 +87,7 @@ public class MonControl : MonoBehaviour
 
 		moveCount++;
 		wayPointIndex = (wayPointIndex + 1) % wayPoints.Length;
-		bool isEnd = moveTotalCount > 0 && moveCount >= moveTotalCount;
+		bool isEnd = moveCount >= moveTotalCount;
 		if(isEnd)
 		{
 			isPatrol = false;

@@ -22,27 +22,11 @@ public class MonSpawn : MonoBehaviour
 
 	void OnEnable()
 	{
-		// Only one copy: turning the spawn point off and on again keeps the one already made.
-		if(this.transform.childCount > 0)
-		{
-			return;
-		}
-
-		if(spawnPrefabs == null || NPCType < 0 || NPCType >= spawnPrefabs.Length || spawnPrefabs[NPCType] == null)
-		{
-			Utility.LogError("MonSpawn Not Found Prefab NPCType : " + NPCType);
-			return;
-		}
-
 		GameObject goSpawn = Instantiate(spawnPrefabs[NPCType]) as GameObject;
 		goSpawn.name = spawnPrefabs[NPCType].name;
 		goSpawn.transform.parent = this.transform;
 
-		Vector3 spawnPos = this.transform.position;
-		if(Tile != null)
-		{
-			spawnPos = Tile.transform.position;
-		}
+		Vector3 spawnPos = Tile.transform.position;
 		goSpawn.transform.position = new Vector3(spawnPos.x,
 		                                         spawnPos.y + SettingManager.EtcObjectInstance().monsterPositionBaseY,
 		                                         spawnPos.z + SettingManager.EtcObjectInstance().monsterPositionBaseZ);

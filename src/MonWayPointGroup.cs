@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The way points of a monster or an NPC: the MonWayPoint objects under it, walked in order.
-/// MoveTotalCount is how many way points are walked in all (round again from the first); 0 walks
-/// on without end.
+/// MoveTotalCount is how many way points are walked in all (round again from the first).
 /// </summary>
 public class MonWayPointGroup : MonoBehaviour
 {

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Moves the player and runs the events of the markers the player stands at.
-/// Walking: left or right held (from its key going down to its key going up) while in MOVE, fBaseSpeed units a second (runSpeedRate times that
-/// while running). Moving right gives a negative x scale, left a positive one: DataManager saves
-/// a negative x scale as direction 1 (right), so a direction d is shown as scale.x = -d * |scale.x|.
+/// Walking: left or right held (from its key going down to its key going up) while in MOVE,
+/// fBaseSpeed units a second (runSpeedRate times that while running). Moving right gives a negative
+/// x scale, left a positive one: DataManager saves a negative x scale as direction 1 (right), so a
+/// direction d is shown as scale.x = -d * |scale.x|.
 /// Events at hand: the newest event whose marker is enabled is the active one; its func runs
 /// when its key goes down (W up, S down, E interaction) in MOVE. A DIALOGUE event's func is also
 /// run every frame while the player is in DIALOGUE (DialogueManager.EventProcess is called each
@@ -21,8 +22,7 @@ public class MoveChar : MonoBehaviour
 		INTERACTION,
 		SHOW_SYSTEM_TEXT,
 		DIALOGUE,
-		HIDE,
-		DEAD
+		HIDE
 	}
 
 	public class NaviEvent
@@ -55,13 +55,11 @@ public class MoveChar : MonoBehaviour
 	private NaviEvent activeNaviEvent;
 	private CharStatus charStatus;
 	private CharControl charControl;
-	private BoxCollider boxCollider;
 
 	void Awake()
 	{
 		charStatus = GetComponent<CharStatus>();
 		charControl = GetComponent<CharControl>();
-		boxCollider = GetComponent<BoxCollider>();
 	}
 
 	public static MoveChar FindPlayer()
@@ -205,7 +203,7 @@ public class MoveChar : MonoBehaviour
 
 	/// <summary>
 	/// Makes the newest enabled event the active one, running the out func of the one before and
-	/// the enter func of the new one when it changes; b runs the enter func again even if not.
+	/// the enter func of the new one when it changes (every caller passes b as false).
 	/// </summary>
 	public void UpdateActiveNaviEvent(bool b)
 	{
@@ -219,17 +217,17 @@ public class MoveChar : MonoBehaviour
 			}
 		}
 
-		if (newActive == activeNaviEvent && false == b)
+		if (newActive == activeNaviEvent)
 		{
 			return;
 		}
 
-		if (activeNaviEvent != null && newActive != activeNaviEvent && activeNaviEvent.ActiveOutFunc != null)
+		if (activeNaviEvent != null)
 		{
 			activeNaviEvent.ActiveOutFunc();
 		}
 		activeNaviEvent = newActive;
-		if (activeNaviEvent != null && activeNaviEvent.ActiveEnterFunc != null)
+		if (activeNaviEvent != null)
 		{
 			activeNaviEvent.ActiveEnterFunc();
 		}
@@ -240,7 +238,7 @@ public class MoveChar : MonoBehaviour
 	/// </summary>
 	public void AddNaviEvent(NaviEvent naviEvent)
 	{
-		naviEventList.RemoveAll(e => e == naviEvent || e.eventNavigator == naviEvent.eventNavigator);
+		naviEventList.RemoveAll(e => e.eventNavigator == naviEvent.eventNavigator);
 		naviEventList.Add(naviEvent);
 		UpdateActiveNaviEvent(false);
 	}
@@ -259,8 +257,8 @@ public class MoveChar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Goes into hiding from MOVE, or out of it: while hidden the player does not walk and his box
-	/// is off, so no monster's trigger finds him. False in any other state.
+	/// Goes into hiding from MOVE, or out of it: while hidden the player does not walk. False in any
+	/// other state.
 	/// </summary>
 	public bool HideModeOnOff()
 	{
@@ -277,8 +275,6 @@ public class MoveChar : MonoBehaviour
 		{
 			return false;
 		}
-
-		boxCollider.enabled = stateMode == ESTATE_MODE.MOVE;
 		return true;
 	}
 
@@ -293,6 +289,6 @@ public class MoveChar : MonoBehaviour
 
 	public void OnReduceStairStamina()
 	{
-		GetComponent<CharStatus>().OnReduceStairStamina();
+		charStatus.OnReduceStairStamina();
 	}
 }

@@ -29,22 +29,8 @@ public class QuestManager : MonoBehaviour
 		Load(this.gameObject);
 
 		questIds.Clear();
-		TextAsset table = Resources.Load<TextAsset>("Data/Quest");
-		if (table == null)
-		{
-			Utility.LogError("Not Found Data/Quest");
-		}
-		else
-		{
-			// Only the first column, the quest ID, is read; the first line is the header.
-			string[] lines = table.text.Split('\n');
-			for (int i = 1; i < lines.Length; ++i)
-			{
-				string id = lines[i].Split(',')[0].Trim();
-				if (id.Length > 0)
-					questIds.Add(id);
-			}
-		}
+		foreach (string[] c in DBRoader.Rows("Quest"))
+			questIds.Add(c[0]);
 
 		questList = NewList();
 	}

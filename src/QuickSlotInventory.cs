@@ -45,8 +45,6 @@ public class QuickSlotInventory : MonoBehaviour
 	{
 		Load(this.gameObject);
 
-		IsNotAllowUse = false;
-		slotItemList.Clear();
 		ShowSlot();
 	}
 

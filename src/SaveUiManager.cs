@@ -78,11 +78,7 @@ public class SaveUiManager : UiBase
 	{
 		if (isSaveMode)
 		{
-			if (!string.IsNullOrEmpty(clearQuestId))
-			{
-				QuestManager.Instance.ClearQuest(clearQuestId);
-			}
-
+			QuestManager.Instance.ClearQuest(clearQuestId);
 			DataManager.Instance.Save(selectedSlotNum, clearQuestId);
 			ResetSlot();
 			return;

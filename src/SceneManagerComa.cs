@@ -66,9 +66,6 @@ public class SceneManagerComa : MonoBehaviour
 	public void Init()
 	{
 		Load(this.gameObject);
-
-		TweenAlpha.Begin(fadeSprite.gameObject, 0f, 0f);
-		uiCameraObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -41,7 +41,7 @@ public class SteminaManager : MonoBehaviour
 
 	public void UpdateValue(int value)
 	{
-		float rate = maxValue > minValue ? Mathf.Clamp01((value - minValue) / (maxValue - minValue)) : 0f;
+		float rate = Mathf.Clamp01((value - minValue) / (maxValue - minValue));
 		Vector3 scale = bar.transform.localScale;
 		bar.transform.localScale = new Vector3(fullScaleX * rate, scale.y, scale.z);
 	}

@@ -90,8 +90,6 @@ public class UiManager : MonoBehaviour
 	public void Init()
 	{
 		Load(this.gameObject);
-
-		isNotOpenMode = false;
 	}
 
 	/// <summary>
@@ -272,9 +270,15 @@ public class UiManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The HUD comes back with quick slots that match the items, which the bag may have used or removed.
+	/// </summary>
 	public void SetUIActive(bool isActive)
 	{
 		goPlayerUi.SetActive(isActive);
+
+		if (isActive)
+			QuickSlotInventory.Instance.ResetItemSlot();
 	}
 
 	/// <summary>

@@ -60,10 +60,6 @@ public class uiDialogue : MonoBehaviour
 
 	public void Hide()
 	{
-		ClearPage();
-		rowList.Clear();
-		currentRow = null;
-		nextRowId = null;
 		this.gameObject.SetActive(false);
 	}
 

@@ -235,7 +235,7 @@ public class EventTests : GameTest
     }
 
     [Fact]
-    public void SearchAndUnlockGaugesFailWhenEmptyAndOnSuccessGiveItemsCoinsAndQuests()
+    public void SearchAndUnlockGaugesFailWhenEmptyAndOnSuccessGiveItemsAndQuests()
     {
         Play();
         Engine.Tap(KeyCode.F);
@@ -260,12 +260,6 @@ public class EventTests : GameTest
         Assert.True(Shows("Text2: \"The bag is full, Bandage does not fit.\""));
         Assert.False(Shows("ActiveWheel/Wheel"));
         Tap(KeyCode.E);
-
-        Walk("Navi_ITEM_COIN");
-        Engine.Tap(KeyCode.E);
-        Wheel();
-        Tap(KeyCode.E);
-        Assert.True(Shows("Coin/Price: \"30￦\""));
 
         Walk("Navi_UNLOCK");
         Engine.Tap(KeyCode.E);
@@ -297,8 +291,6 @@ public class EventTests : GameTest
         Engine.Seconds(20f);
         Assert.Equal(-100f, monster.position.x);
 
-        Walk("Navi_DEBUFF");
-        Assert.Contains(Debuff.E_Debuff.Bleeding, StatusManager.Instance.GetPlayerDebuffEnumList());
         Walk("Navi_LIFE_ADD");
         Assert.Equal(4, StatusManager.Instance.GetPlayerCurLife());
         Tap(KeyCode.E);

@@ -200,6 +200,7 @@ public class UiTests : GameTest
         ItemManager.Instance.AddItem("I_8", 1);
         ItemManager.Instance.AddItem("I_6", 1);
         ItemManager.Instance.ResetItemViewInfo();
+        QuickSlotInventory.Instance.ResetItemSlot();
         StatusManager.Instance.AddPlayerLife(-1);
         Tap(KeyCode.B);
         Assert.Null(Find("InventoryUi(Clone)"));
@@ -231,7 +232,7 @@ public class UiTests : GameTest
 
         Tap(KeyCode.B);
         Assert.Null(Find("InventoryUi(Clone)"));
-        Assert.NotNull(Find("HUD/MainGameUI"));
+        Assert.Empty(Shown("HUD/MainGameUI/MiddleBottom"));
         NoExceptions();
     }
     static UISprite Slot(int i)

@@ -15,7 +15,7 @@ namespace GooglePlayGames
         /// <summary>Calls back at once with false: not signed in.</summary>
         public void Authenticate(Action<bool> callback)
         {
-            if (callback != null) callback(false);
+            callback(false);
         }
     }
 }

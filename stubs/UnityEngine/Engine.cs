@@ -52,7 +52,7 @@ namespace UnityEngine.StandIn
         /// <summary>Whether Debug lines are also written to the console.</summary>
         public static bool EchoLog = true;
 
-        /// <summary>Empties the world, time, input, the log and PlayerPrefs, for a test.</summary>
+        /// <summary>Empties the world, time, input, the log, the screen size and PlayerPrefs, for a test.</summary>
         public static void Reset()
         {
             foreach (GameObject go in world.ToArray()) MarkDestroyed(go);
@@ -78,6 +78,7 @@ namespace UnityEngine.StandIn
             Application.loadedLevelName = string.Empty;
             Resources.ClearCache();
             PlayerPrefs.DeleteAll();
+            Screen.SetResolution(1280, 720, true);
             Random.InitState(0);
         }
 
