@@ -106,6 +106,15 @@ public static class Scenes
 		GameObject floor = Make("Floor", map.transform, 0f, -12.5f, playerZ);
 		floor.AddComponent<MeshRenderer>();
 		floor.AddComponent<BoxCollider>().size = new Vector3(2000f, 1f, 200f);
+		// The map areas that the player's MapCheckManager names for the mini-map's player marker.
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject area = Make("Area_" + (i + 1), map.transform, -150f + 750f * i, playerY, playerZ);
+			area.tag = "MapArea";
+			BoxCollider box = area.AddComponent<BoxCollider>();
+			box.size = new Vector3(i == 0 ? 500f : 1000f, 50f, 200f);
+			box.isTrigger = true;
+		}
 		Make("POS_0", map.transform, 0f, playerY, playerZ);
 		Make("POS_1", map.transform, -200f, playerY, playerZ);
 		Make("POS_2", map.transform, -300f, playerY, playerZ);

@@ -307,15 +307,11 @@ public class UiTests : GameTest
     public void MiniMapShowsTheOpenMapsInOrderWithThePlayerOnItsOwnArea()
     {
         NewGame("Q_15", "Q_3", "Q_4");
-        GameObject area = new GameObject("Area_2") { tag = "MapArea" };
-        area.transform.position = GameObject.FindWithTag("Player").transform.position;
-        area.AddComponent<BoxCollider>().isTrigger = true;
-        Engine.Frame();
-        Assert.Equal("Area_2", GameObject.FindWithTag("Player").GetComponent<MapCheckManager>().currentMapName);
+        Assert.Equal("Area_1", GameObject.FindWithTag("Player").GetComponent<MapCheckManager>().currentMapName);
 
         Tap(KeyCode.M, 6);
         Assert.Equal(new[] { "MiniMap_1(Clone)" }, Shown("MiniMapUi(Clone)/Maps"));
-        Assert.Equal(Find("MiniMapUi(Clone)/Maps/MiniMap_1(Clone)/MapGroup/Area_2").transform.position, Find("MiniMapUi(Clone)/PlayerPos").transform.position);
+        Assert.Equal(Find("MiniMapUi(Clone)/Maps/MiniMap_1(Clone)/MapGroup/Area_1").transform.position, Find("MiniMapUi(Clone)/PlayerPos").transform.position);
         Assert.Equal(new[] { "Maps", "PlayerPos", "RightArrow" }, Shown("MiniMapUi(Clone)"));
 
         Tap(KeyCode.RightArrow, 6);
