@@ -8,8 +8,6 @@ using Xunit;
 /// <summary>Tables and texts, quests, items, achievements and saved data (issue 3).</summary>
 public class DataTests : GameTest
 {
-    const string SlotsKey = "ComaData_slrkrkfkgkdhkdl";
-
     /// <summary>The managers on one object, started in ScriptManager's order after the loader.</summary>
     static DataManager Boot(ApplicationManager.E_Languege language = ApplicationManager.E_Languege.English)
     {

@@ -9,7 +9,7 @@ public class EventTests : GameTest
     /// <summary>The start, the title, New Game: the player stands in the play scene.</summary>
     static void Play(int clearCount = 0)
     {
-        SaveUtility.SavePrefs("ComaData_dkdntrpdlazl", new DataManager.OutGameSaveData { clearGameCount = clearCount });
+        SaveUtility.SavePrefs(OutGameKey, new DataManager.OutGameSaveData { clearGameCount = clearCount });
         Scenes.Register();
         Scenes.Start();
         Engine.Seconds(8f);

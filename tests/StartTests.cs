@@ -38,7 +38,7 @@ public class StartTests : GameTest
     [Fact]
     public void StartSetsUpTheManagersAndOpensTheTitle()
     {
-        SaveUtility.SavePrefs("ComaData_dkdntrpdlazl", new DataManager.OutGameSaveData { clearGameCount = 2 });
+        SaveUtility.SavePrefs(OutGameKey, new DataManager.OutGameSaveData { clearGameCount = 2 });
         Boot();
 
         Assert.NotNull(SceneManagerComa.Instance);

@@ -505,7 +505,7 @@ namespace UnityEngine.StandIn
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             CoroutineState state = new CoroutineState { owner = owner, methodName = methodName, root = routine };
