@@ -423,9 +423,6 @@ public class UiManager : MonoBehaviour
 		save.Show();
 	}
 
-	/// <summary>
-	/// The title's screens open whatever the blocking mode, so the title never stays locked.
-	/// </summary>
 	public SaveUiManager LoadOn()
 	{
 		return ShowTitleUi<SaveUiManager>("SaveUi");
@@ -448,6 +445,9 @@ public class UiManager : MonoBehaviour
 
 	T ShowTitleUi<T>(string prefabName) where T : UiBase
 	{
+		if (isNotOpenMode)
+			return null;
+
 		T ui = OpenUi<T>(prefabName, E_Screen.OTHER);
 		ui.Show();
 		return ui;
