@@ -4,15 +4,12 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
+    /// <summary>A picture's name; the stand-in reads no pixels.</summary>
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class AudioClip : Object { }
@@ -72,15 +69,11 @@ namespace UnityEngine
         AudioClip clipValue;
         float volumeValue = 1f;
         bool loopValue;
-        bool muteValue;
-        bool playOnAwakeValue;
         [NonSerialized] bool playing;
 
         public AudioClip clip { get { return clipValue; } set { clipValue = value; } }
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
         public bool loop { get { return loopValue; } set { loopValue = value; } }
-        public bool mute { get { return muteValue; } set { muteValue = value; } }
-        public bool playOnAwake { get { return playOnAwakeValue; } set { playOnAwakeValue = value; } }
         public bool isPlaying { get { return playing; } }
 
         public void Play() { Play(0ul); }
@@ -92,9 +85,5 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-
-        public void PlayOneShot(AudioClip oneShot) { Engine.Played(oneShot); }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { Engine.Played(oneShot); }
     }
 }

@@ -485,7 +485,6 @@ namespace UnityEngine.StandIn
         {
             public MonoBehaviour owner;
             public string methodName;
-            public IEnumerator root;
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public Coroutine handle;
             public double waitUntil;
@@ -508,7 +507,7 @@ namespace UnityEngine.StandIn
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            CoroutineState state = new CoroutineState { owner = owner, methodName = methodName, root = routine };
+            CoroutineState state = new CoroutineState { owner = owner, methodName = methodName };
             state.handle = new Coroutine();
             state.handle.state = state;
             state.stack.Push(routine);
@@ -600,16 +599,6 @@ namespace UnityEngine.StandIn
         internal static void Invoke(MonoBehaviour owner, string methodName, float delay)
         {
             invokes.Add(new InvokeState { owner = owner, methodName = methodName, due = time + delay });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && i.methodName == methodName);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.methodName == methodName);
         }
 
         // ---- triggers ----

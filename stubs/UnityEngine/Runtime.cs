@@ -87,7 +87,6 @@ namespace UnityEngine
     public class Time
     {
         public static float deltaTime { get { return Engine.FrameTime; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static float time { get { return (float)Engine.time; } }
         public static int frameCount { get { return Engine.frameCount; } }
     }
@@ -98,8 +97,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return Engine.held.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return Engine.up.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return Engine.down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return Engine.held.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return Engine.up.Contains(KeyCode.Mouse0 + button); }
     }
 
     public class Debug
