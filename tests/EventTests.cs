@@ -6,22 +6,7 @@ using Xunit;
 /// <summary>Dialogue, cutscenes and the event markers (issue 7), from the game's start and its play scene.</summary>
 public class EventTests : GameTest
 {
-    /// <summary>The start, the title, New Game: the player stands in the play scene.</summary>
-    static void Play(int clearCount = 0)
-    {
-        SaveUtility.SavePrefs(OutGameKey, new DataManager.OutGameSaveData { clearGameCount = clearCount });
-        Scenes.Register();
-        Scenes.Start();
-        Engine.Seconds(8f);
-        Engine.Tap(KeyCode.Return);
-        Engine.Frame(2);
-    }
-
-    static Transform Player { get { return GameObject.FindWithTag("Player").transform; } }
-
     static uiDialogue Box { get { return DialogueManager.Instance._uiDialogue; } }
-
-    static bool Shows(string line) { return Program.Screen().Contains(line); }
 
     /// <summary>Holds the arrow key until the player stands on the object.</summary>
     static void Walk(string name)

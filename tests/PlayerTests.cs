@@ -6,23 +6,9 @@ using Xunit;
 /// <summary>The player (issue 6): walking, running, life, game over, stamina, afflictions, from the game's start.</summary>
 public class PlayerTests : GameTest
 {
-    /// <summary>The start, the title, New Game: the player stands at x 0 of the play scene.</summary>
-    static void Play()
-    {
-        Scenes.Register();
-        Scenes.Start();
-        Engine.Seconds(8f);
-        Engine.Tap(KeyCode.Return);
-        Engine.Frame(2);
-    }
-
-    static Transform Player { get { return GameObject.FindWithTag("Player").transform; } }
-
     static StatusManager Status { get { return StatusManager.Instance; } }
 
     static CharStatus Char { get { return Player.GetComponent<CharStatus>(); } }
-
-    static bool Shows(string line) { return Program.Screen().Contains(line); }
 
     /// <summary>The sprites of the hearts shown, left to right.</summary>
     static string Hearts()

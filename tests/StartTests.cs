@@ -23,8 +23,6 @@ public class StartTests : GameTest
 
     static string Screen() { return Program.Screen(); }
 
-    static bool Shows(string line) { return Screen().Contains(line); }
-
     static string ShownArrow()
     {
         return Screen().Split('\n').Single(l => l.Contains("Arrow: sprite")).Split('/')[3].Split(':')[0];
