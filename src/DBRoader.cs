@@ -59,73 +59,60 @@ public class DBRoader : MonoBehaviour
 		charNameTable = ById(t);
 
 		charNameRows = new Dictionary<ApplicationManager.E_Languege, Dictionary<string, IGoogle2uRow>>();
-		charNameRows[ApplicationManager.E_Languege.Russian] = new Dictionary<string, IGoogle2uRow>();
-		foreach (string[] c in Rows("CharNameText_Rsn"))
-			charNameRows[ApplicationManager.E_Languege.Russian][c[0]] = new CharNameText_RsnRow(c[0], c[1]);
-		charNameRows[ApplicationManager.E_Languege.Spanish] = new Dictionary<string, IGoogle2uRow>();
-		foreach (string[] c in Rows("CharNameText_Spa"))
-			charNameRows[ApplicationManager.E_Languege.Spanish][c[0]] = new CharNameText_SpaRow(c[0], c[1]);
-		charNameRows[ApplicationManager.E_Languege.Thai] = new Dictionary<string, IGoogle2uRow>();
-		foreach (string[] c in Rows("CharNameText_Thi"))
-			charNameRows[ApplicationManager.E_Languege.Thai][c[0]] = new CharNameText_ThiRow(c[0], c[1]);
-		charNameRows[ApplicationManager.E_Languege.Turkish] = new Dictionary<string, IGoogle2uRow>();
-		foreach (string[] c in Rows("CharNameText_Tur"))
-			charNameRows[ApplicationManager.E_Languege.Turkish][c[0]] = new CharNameText_TurRow(c[0], c[1]);
+		charNameRows[ApplicationManager.E_Languege.Russian] = NameRows<CharNameText_RsnRow>("CharNameText_Rsn");
+		charNameRows[ApplicationManager.E_Languege.Spanish] = NameRows<CharNameText_SpaRow>("CharNameText_Spa");
+		charNameRows[ApplicationManager.E_Languege.Thai] = NameRows<CharNameText_ThiRow>("CharNameText_Thi");
+		charNameRows[ApplicationManager.E_Languege.Turkish] = NameRows<CharNameText_TurRow>("CharNameText_Tur");
 
 		List<string> ids = new List<string>();
-		List<ItemDataRow> itemRows = new List<ItemDataRow>();
-		foreach (string[] c in Rows("ItemData"))
-		{
-			ids.Add(c[0]);
-			itemRows.Add(new ItemDataRow(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11]));
-		}
+		List<ItemDataRow> itemRows = Build<ItemDataRow>("ItemData", ids);
 		itemData = new ItemData(ids.ToArray(), itemRows);
 
-		List<VisionListRow> visionRows = new List<VisionListRow>();
-		foreach (string[] c in Rows("VisionList"))
-			visionRows.Add(new VisionListRow(c[0], c[1], c[2], c[3]));
-		visionList = new VisionList(visionRows);
-
 		ids = new List<string>();
-		List<AchievementListRow> achievementRows = new List<AchievementListRow>();
-		foreach (string[] c in Rows("AchievementList"))
-		{
-			ids.Add(c[0]);
-			achievementRows.Add(new AchievementListRow(c[0], c[1], c[2], c[3]));
-		}
+		List<AchievementListRow> achievementRows = Build<AchievementListRow>("AchievementList", ids);
 		achievementList = new AchievementList(ids.ToArray(), achievementRows);
 
-		List<AlbumListRow> albumRows = new List<AlbumListRow>();
-		foreach (string[] c in Rows("AlbumList"))
-			albumRows.Add(new AlbumListRow(c[0], c[1], c[2], c[3]));
-		albumList = new AlbumList(albumRows);
-
-		List<MiniMapListRow> miniMapRows = new List<MiniMapListRow>();
-		foreach (string[] c in Rows("MiniMapList"))
-			miniMapRows.Add(new MiniMapListRow(c[0], c[1], c[2], c[3], c[4], c[5]));
-		miniMapList = new MiniMapList(miniMapRows);
-
-		List<VendingMachineListRow> vendingRows = new List<VendingMachineListRow>();
-		foreach (string[] c in Rows("VendingMachineList"))
-			vendingRows.Add(new VendingMachineListRow(c[0], c[1], c[2], c[3]));
-		vendingMachineList = new VendingMachineList(vendingRows);
-
 		ids = new List<string>();
-		List<CutsceneTextRow> cutsceneRows = new List<CutsceneTextRow>();
-		foreach (string[] c in Rows("CutsceneText"))
-		{
-			ids.Add(c[0]);
-			cutsceneRows.Add(new CutsceneTextRow(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11]));
-		}
+		List<CutsceneTextRow> cutsceneRows = Build<CutsceneTextRow>("CutsceneText", ids);
 		cutsceneText = new CutsceneText(ids.ToArray(), cutsceneRows);
 
-		dialogueText = new Dictionary<string, DialogueTextRow>();
-		foreach (string[] c in Rows("DialogueText"))
-			dialogueText[c[0]] = new DialogueTextRow(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11], c[12], c[13], c[14], c[15], c[16], c[17]);
+		visionList = new VisionList(Build<VisionListRow>("VisionList", null));
+		albumList = new AlbumList(Build<AlbumListRow>("AlbumList", null));
+		miniMapList = new MiniMapList(Build<MiniMapListRow>("MiniMapList", null));
+		vendingMachineList = new VendingMachineList(Build<VendingMachineListRow>("VendingMachineList", null));
+		debuffList = Build<DebuffListRow>("DebuffList", null);
 
-		debuffList = new List<DebuffListRow>();
-		foreach (string[] c in Rows("DebuffList"))
-			debuffList.Add(new DebuffListRow(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11], c[12]));
+		ids = new List<string>();
+		List<DialogueTextRow> dialogueRows = Build<DialogueTextRow>("DialogueText", ids);
+		dialogueText = new Dictionary<string, DialogueTextRow>();
+		for (int i = 0; i < ids.Count; ++i)
+			dialogueText[ids[i]] = dialogueRows[i];
+	}
+
+	/// <summary>
+	/// The rows of a table, each made by its row class's (string _ID, string col1, ...) constructor from
+	/// the row's cells in column order; their IDs go to ids when it is given.
+	/// </summary>
+	static List<T> Build<T>(string name, List<string> ids)
+	{
+		List<T> rows = new List<T>();
+		foreach (string[] c in Rows(name))
+		{
+			if (ids != null)
+				ids.Add(c[0]);
+			rows.Add((T)System.Activator.CreateInstance(typeof(T), (object[])c));
+		}
+		return rows;
+	}
+
+	static Dictionary<string, IGoogle2uRow> NameRows<T>(string name) where T : IGoogle2uRow
+	{
+		List<string> ids = new List<string>();
+		List<T> rows = Build<T>(name, ids);
+		Dictionary<string, IGoogle2uRow> names = new Dictionary<string, IGoogle2uRow>();
+		for (int i = 0; i < ids.Count; ++i)
+			names[ids[i]] = rows[i];
+		return names;
 	}
 
 	/// <summary>
