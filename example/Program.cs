@@ -85,17 +85,35 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Every active label, sprite and texture that can be seen (not fully transparent, not scaled to
-	/// nothing), in tree order: its path, then its text, sprite name or texture name.
+	/// First where the player, each monster and each NPC stands (x in the world, which the camera
+	/// follows); then every active label, sprite and texture that can be seen (not fully transparent,
+	/// not scaled to nothing), in tree order: its path, then its text, sprite name or texture name.
 	/// </summary>
 	public static string Screen()
 	{
 		StringBuilder text = new StringBuilder();
 		foreach (GameObject root in Engine.Roots())
 		{
+			Position(root.transform, text);
+		}
+		foreach (GameObject root in Engine.Roots())
+		{
 			Print(root.transform, root.name, text);
 		}
 		return text.ToString();
+	}
+
+	static void Position(Transform t, StringBuilder text)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+
+		if (t.gameObject.tag == "Player" || t.GetComponent<MonControl>() != null)
+			text.AppendLine(t.name + ": x " + t.position.x.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture));
+		foreach (Transform child in t)
+		{
+			Position(child, text);
+		}
 	}
 
 	static void Print(Transform t, string path, StringBuilder text)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -34,7 +35,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The title: the splash pages, the menu with its five buttons and arrows, the version.
+	/// The title: the splash pages, the menu with its five buttons and arrows, "More Games", the platform
+	/// icon, the version.
 	/// </summary>
 	public static void Title()
 	{
@@ -78,6 +80,11 @@ public static class Scenes
 			arrows[i] = arrow.gameObject;
 			Message(arrows[i], root, "ArrowHover", UIButtonMessage.Trigger.OnMouseOver);
 		}
+		UILabel moreGames = Widget<UILabel>("MoreGames", buttonRoot.transform, 0f, -60f * names.Length);
+		moreGames.text = "More Games";
+		Message(moreGames.gameObject, root, "OnMoreGameUI", UIButtonMessage.Trigger.OnClick);
+		UISprite platformIcon = Widget<UISprite>("GameCenter", mainUi.transform, 560f, 300f);
+		Set(platformIcon.gameObject.AddComponent<GameCenterImage>(), "sprite", platformIcon);
 		menu.New_Arrow = arrows[0];
 		menu.Load_Arrow = arrows[1];
 		menu.Ach_Arrow = arrows[2];
@@ -95,7 +102,8 @@ public static class Scenes
 	/// <summary>
 	/// The play scene: the floor of the map, the player's start positions POS_0..POS_2, and one marker
 	/// (EventNavigator) of each type along the floor, named "Navi_" + its type: those run by a key first,
-	/// those run on entry last. Targets of the moves are tiles left of the start.
+	/// those run on entry last. Targets of the moves are tiles left of the start. Searches and unlocks
+	/// clear the quests that open the HUD's screens; the view-light button comes with the player.
 	/// </summary>
 	public static void Play()
 	{
@@ -115,6 +123,10 @@ public static class Scenes
 			box.size = new Vector3(i == 0 ? 500f : 1000f, 50f, 200f);
 			box.isTrigger = true;
 		}
+		// A tile, three levels under its map, with the layers that it places.
+		TileManager tile = Make("Tile_1", Make("Row_1", Make("Tiles", map.transform).transform).transform).AddComponent<TileManager>();
+		foreach (string layer in new[] { "Bottom", "BottomTag", "Middle", "Upper", "UpperLimit" })
+			typeof(TileManager).GetField(layer).SetValue(tile, Make(layer, tile.transform));
 		Make("POS_0", map.transform, 0f, playerY, playerZ);
 		Make("POS_1", map.transform, -200f, playerY, playerZ);
 		Make("POS_2", map.transform, -300f, playerY, playerZ);
@@ -151,7 +163,7 @@ public static class Scenes
 		switchNavi.active_Objects = new[] { Make("SwitchOn", map.transform) };
 		switchNavi.reverseActive_Objects = new[] { Make("SwitchOff", map.transform) };
 		marker(EventNavigator.eEventNaviType.BUY, EventNavigator.eUseKeyType.E);
-		marker(EventNavigator.eEventNaviType.SWITCH_SAVE, EventNavigator.eUseKeyType.E);
+		marker(EventNavigator.eEventNaviType.SWITCH_SAVE, EventNavigator.eUseKeyType.E).clearQuestID = "Q_74";
 		EventNavigator item = marker(EventNavigator.eEventNaviType.ITEM, EventNavigator.eUseKeyType.E);
 		item.itemID = "I_4";
 		item.clearQuestID = "Q_30";
@@ -159,6 +171,14 @@ public static class Scenes
 		coin.name = "Navi_ITEM_COIN";
 		coin.itemID = "I_1";
 		coin.getCount = 3;
+		coin.clearQuestID = "Q_98";
+		foreach (string[] find in new[] { new[] { "BAG", "I_5", "Q_4" }, new[] { "NOTE", "I_2", "Q_10" }, new[] { "MAP", "I_7", "Q_15" } })
+		{
+			EventNavigator search = marker(EventNavigator.eEventNaviType.ITEM, EventNavigator.eUseKeyType.E);
+			search.name = "Navi_ITEM_" + find[0];
+			search.itemID = find[1];
+			search.clearQuestID = find[2];
+		}
 
 		EventNavigator moveScene = marker(EventNavigator.eEventNaviType.MOVE_SCENE, EventNavigator.eUseKeyType.W);
 		moveScene.moveLevel = SceneManagerComa.E_SCENE_LEVEL.PLAY;
@@ -168,6 +188,11 @@ public static class Scenes
 		cutScene.moveLevel = SceneManagerComa.E_SCENE_LEVEL.PLAY;
 		cutScene.movePos = SceneManagerComa.E_TARGET_POSITION.POS_2;
 		cutScene.cutSceneAfterMoveLevel = true;
+		EventNavigator ending = marker(EventNavigator.eEventNaviType.CUT_SCENE, EventNavigator.eUseKeyType.E);
+		ending.name = "Navi_CUT_SCENE_ENDING";
+		ending.cutSceneID = "CT_3";
+		ending.moveLevel = SceneManagerComa.E_SCENE_LEVEL.ENDING;
+		ending.cutSceneAfterMoveLevel = true;
 
 		marker(EventNavigator.eEventNaviType.MOVE_MONSTER, EventNavigator.eUseKeyType.E);
 		GameObject monster = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Npc/Monster"));
@@ -185,6 +210,12 @@ public static class Scenes
 		npcMove.clearQuestID2 = "Q_33";
 		npcMove.isEndDestroy = true;
 		npcMove.destroyCheckQuestID = "Q_34";
+		foreach (string step in new[] { "Q_35", "Q_36" })
+		{
+			EventNavigator unlockStep = marker(EventNavigator.eEventNaviType.UNLOCK, EventNavigator.eUseKeyType.E);
+			unlockStep.name = "Navi_UNLOCK_" + step;
+			unlockStep.clearQuestID = step;
+		}
 		// By how many of Q_35, Q_36 are cleared: none Q_39, one Q_37, both Q_38.
 		EventNavigator questControl = marker(EventNavigator.eEventNaviType.QUESTCONTROL_FOR_QUEST, EventNavigator.eUseKeyType.E);
 		questControl.clearQuestID = "Q_35,Q_36";
@@ -199,10 +230,26 @@ public static class Scenes
 		// Monsters may not come within 100 of the start while it is banned.
 		Set(mapManager, "areaSize", new Vector2(200f, 50f));
 		ban.IsMonsterBan = true;
-		marker(EventNavigator.eEventNaviType.DEBUFF, EventNavigator.eUseKeyType.NONE).debuffType = Debuff.E_Debuff.Bleeding;
-		marker(EventNavigator.eEventNaviType.LIFE_ADD, EventNavigator.eUseKeyType.NONE).lifeAddValue = -1;
+		EventNavigator debuff = marker(EventNavigator.eEventNaviType.DEBUFF, EventNavigator.eUseKeyType.NONE);
+		debuff.debuffType = Debuff.E_Debuff.Bleeding;
+		debuff.isViewEffectScreen = true;
+		EventNavigator lifeAdd = marker(EventNavigator.eEventNaviType.LIFE_ADD, EventNavigator.eUseKeyType.NONE);
+		lifeAdd.lifeAddValue = -1;
+		lifeAdd.isViewEffectScreen = true;
 
+		// The view-light button finds the player in its Awake: it starts once the player is placed.
+		GameObject editMode = Make("EditMode", map.transform);
+		editMode.SetActive(false);
+		editMode.AddComponent<EditModeManager>();
 		map.SetActive(true);
+		mapManager.StartCoroutine(ActivateWithPlayer(editMode));
+	}
+
+	static IEnumerator ActivateWithPlayer(GameObject go)
+	{
+		while (GameObject.FindWithTag("Player") == null)
+			yield return null;
+		go.SetActive(true);
 	}
 
 	/// <summary>
