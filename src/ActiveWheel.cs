@@ -85,6 +85,8 @@ public class ActiveWheel : MonoBehaviour
 
 		if(SettingManager.PlayerInstance().OnInteractionKey(true))
 		{
+			// Used up here, so the same press does not start the marker again.
+			InputManager.Instance.ReleaseButton(InputManager.T_ACTION.INTERACTION);
 			wheelValue += plusValue;
 		}
 		wheelValue += minusValue;

@@ -375,6 +375,8 @@ public class ArrowSelecter : MonoBehaviour
 				break;
 			case 3: OnOptionUI();
 				break;
+			case 4: OnGameQuit();
+				break;
 		}
 	}
 

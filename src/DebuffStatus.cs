@@ -139,6 +139,17 @@ public class DebuffStatus : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The icons sit under the HUD, which outlives the player, so they go with the player.
+	/// </summary>
+	void OnDestroy()
+	{
+		foreach (DebuffState state in debuffList)
+		{
+			Destroy(state.icon);
+		}
+	}
+
 	private void SetEffect(Debuff.E_Debuff eDebuff, bool isActive, bool isCure)
 	{
 		switch (eDebuff)

@@ -246,10 +246,9 @@ public class Inventory : MonoBehaviour
 			return;
 		}
 
-		Utility.Log("RemoveItem:" + this.selectedItemNum + " removeItemCount:" + this._InventoryItemList[selectedItemNum].count);
-		// Passes the entry's whole count, so the entire stack of this item is taken from stock,
-		// not just one.
-		ItemManager.Instance.RemoveItem(this._InventoryItemList[selectedItemNum].id, this._InventoryItemList[selectedItemNum].count);
+		Utility.Log("RemoveItem:" + this.selectedItemNum + " removeItemCount:1");
+		// One of the stack is taken from stock per use or removal.
+		ItemManager.Instance.RemoveItem(this._InventoryItemList[selectedItemNum].id, 1);
 		// Takes out the first entry whose count is zero or less, which need not be the selected
 		// one. If no entry qualifies, nothing is removed and the list keeps its length.
 		Item item = this._InventoryItemList.FirstOrDefault(t=>t.count <= 0);

@@ -178,6 +178,9 @@ public class LifeManager : MonoBehaviour
 		{
 			aObject = (GameObject) m_LifeList[iIdx];
 			aSprite = aObject.GetComponentsInChildren<UISprite>(true)[0];
+			// A fade still running from RemoveLife or AddLife would otherwise overwrite the alpha set here.
+			TweenAlpha fade = aObject.GetComponent<TweenAlpha>();
+			if (fade != null) fade.enabled = false;
 			if (life > iIdx)
 			{
 				aSprite.alpha = 1f;

@@ -193,6 +193,7 @@ public class SceneManagerComa : MonoBehaviour
 			if (debuffList != null && MoveChar.FindPlayer() != null)
 			{
 				StatusManager.Instance.SetPlayerDebuffEnumList(debuffList);
+				MoveChar.FindPlayer().GetComponent<CharStatus>().ResetStaminaState();
 			}
 			FadeTo(0f, isFadeIn ? delay : 0f);
 		});

@@ -335,7 +335,10 @@ public class VendingMachineUIManager : UiBase
                 // Coins are taken and the item given only in the confirm callback; isBuyItem stays
                 // set until that callback ends.
                 DialogueManager.Instance.ShowMessage(DBRoader.Instance.GetText(itemGetTextId),
-                null,
+                delegate ()
+                {
+                    showErrorMessage = true;
+                },
                 delegate ()
                 {
                     showErrorMessage = false;
@@ -354,8 +357,6 @@ public class VendingMachineUIManager : UiBase
                     // 코인 삭제.
                     ItemManager.Instance.RemoveItem(coinId, getItemBuyCoinCount);
 					
-					// The selected item is read again here, after the dialog closes, from the
-					// current list and selectedItemNum.
 					ItemManager.Instance.AddItemAndEffectSound(itemList[selectedItemNum].id, itemList[selectedItemNum].count);
                     ItemManager.Instance.ResetItemViewInfo();
 

@@ -271,6 +271,7 @@ public class EventTests : GameTest
         Engine.Tap(KeyCode.E);
         Wheel();
         Assert.Contains("SchoolBell", Engine.Sounds);
+        Assert.False(Shows("ActiveWheel/Wheel"));
         Engine.Seconds(1f);
         Assert.True(monster.position.x > -300f && monster.localScale.x > 0f);
         Engine.Seconds(20f);

@@ -163,6 +163,11 @@ public class PlayerTests : GameTest
         Status.SetPlayerAddDebuff(Debuff.E_Debuff.Blighted);
         Engine.Seconds(2f);
         Assert.Single(Engine.Sounds, s => s == "GameOver");
+        Engine.Tap(KeyCode.E);
+        Engine.Frame(3);
+        Engine.Tap(KeyCode.Return);
+        Engine.Seconds(1f);
+        Assert.Equal("HP2 HP1 HP2 HP1 HP2", Hearts());
         NoExceptions();
     }
 

@@ -101,6 +101,13 @@ public class StartTests : GameTest
         Assert.False(Shows("Title"));
         Assert.Equal("BGM1", AudioManager.Instance.Get2dBGM_Name());
         Assert.Equal(1, Engine.Sounds.Count(s => s == "BGM1"));
+
+        // Return on Exit quits as a click on it does.
+        Engine.Reset();
+        Title();
+        Engine.Tap(KeyCode.UpArrow);
+        Engine.Tap(KeyCode.Return);
+        Assert.True(Engine.QuitRequested);
         NoExceptions();
     }
 
@@ -151,7 +158,7 @@ public class StartTests : GameTest
         Engine.Tap(KeyCode.Return);
         Engine.Frame(2);
         StatusManager.Instance.AddPlayerLife(-2);
-        StatusManager.Instance.SetPlayerAddDebuff(Debuff.E_Debuff.CanX);
+        StatusManager.Instance.AddPlayerStamina(-50);
         SceneManagerComa.Instance.SceneMove(0.5f, true, true, SceneManagerComa.E_SCENE_LEVEL.PLAY, SceneManagerComa.E_TARGET_POSITION.POS_1, -1f);
         Engine.Seconds(0.3f);
         Assert.True(Shows("UIRoot/Fade: sprite Black"));
@@ -163,8 +170,11 @@ public class StartTests : GameTest
         Assert.True(player.localScale.x > 0);
         Assert.Equal(3, StatusManager.Instance.GetPlayerCurLife());
         Assert.Contains(Debuff.E_Debuff.CanX, StatusManager.Instance.GetPlayerDebuffEnumList());
+        Assert.Single(Screen().Split('\n'), l => l.Contains("DebuffIcons/CanX"));
         Engine.Seconds(0.6f);
         Assert.False(Shows("Fade"));
+        Engine.Seconds(4.5f);
+        Assert.True(StatusManager.Instance.IsPlayerRunPossible());
         NoExceptions();
     }
 

@@ -196,7 +196,7 @@ public class UiTests : GameTest
     public void BagOpensFromItsButtonOnceGotAndTabsMovesUsesAndRemoves()
     {
         NewGame();
-        ItemManager.Instance.AddItem("I_4", 1);
+        ItemManager.Instance.AddItem("I_4", 2);
         ItemManager.Instance.AddItem("I_8", 1);
         ItemManager.Instance.AddItem("I_6", 1);
         ItemManager.Instance.ResetItemViewInfo();
@@ -221,9 +221,9 @@ public class UiTests : GameTest
         Assert.Equal("", Text("InventoryUi(Clone)/Outer/Title"));
         Tap(KeyCode.LeftArrow);
         Tap(KeyCode.E);
-        Assert.Equal(0, ItemManager.Instance.GetItemCount("I_4"));
+        Assert.Equal(1, ItemManager.Instance.GetItemCount("I_4"));
         Assert.Equal(5, StatusManager.Instance.GetPlayerCurLife());
-        Assert.Empty(Shown("InventoryUi(Clone)/Outer/Grid"));
+        Assert.Equal(new[] { "item_0" }, Shown("InventoryUi(Clone)/Outer/Grid"));
 
         Tap(KeyCode.Tab);
         Assert.Null(Find("InventoryUi(Clone)/Outer"));
@@ -232,7 +232,7 @@ public class UiTests : GameTest
 
         Tap(KeyCode.B);
         Assert.Null(Find("InventoryUi(Clone)"));
-        Assert.Empty(Shown("HUD/MainGameUI/MiddleBottom"));
+        Assert.Equal("1", Text("HUD/MainGameUI/MiddleBottom/Slot0/Count"));
         NoExceptions();
     }
     static UISprite Slot(int i)
@@ -279,6 +279,7 @@ public class UiTests : GameTest
 
         Tap(KeyCode.E, 12);
         Assert.Contains("You bought the item.", Screen());
+        Tap(KeyCode.RightArrow);
         Click(Find("DialogueUi"));
         Assert.Equal(1, ItemManager.Instance.GetItemCount("I_4"));
         Assert.Equal(0, ItemManager.Instance.GetItemCount("I_1"));
