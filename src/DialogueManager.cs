@@ -473,6 +473,7 @@ public class DialogueManager : MonoBehaviour
         {
             eventStart = true;
             eventDoing = true;
+            QuickSlotInventory.Instance.IsNotAllowUse = true;
             _uiDialogue.Show();
             _uiDialogue.SetInit(rowIds);
         }

@@ -89,6 +89,7 @@ public class MoveChar : MonoBehaviour
 		if (setting.OnFlashKey(false) && stateMode == ESTATE_MODE.MOVE)
 		{
 			viewFlash.SetActive(!viewFlash.activeSelf);
+			UiManager.Instance.SetSwithFlashButton(viewFlash.activeSelf);
 		}
 
 		bool isRun = false;

@@ -254,10 +254,10 @@ public class UiTests : GameTest
         Assert.Equal("2", Text("HUD/MainGameUI/MiddleBottom/Slot0/Count"));
 
         StatusManager.Instance.AddPlayerLife(-1);
-        QuickSlotInventory.Instance.IsNotAllowUse = true;
+        DialogueManager.Instance.EventProcess(new[] { "D_1" }, false);
         Click(Slot(1).gameObject);
         Assert.Equal(1, ItemManager.Instance.GetItemCount("I_4"));
-        QuickSlotInventory.Instance.IsNotAllowUse = false;
+        DialogueManager.Instance.EventEnd();
         Click(Slot(1).gameObject);
         Assert.Equal(0, ItemManager.Instance.GetItemCount("I_4"));
         Assert.Equal(5, StatusManager.Instance.GetPlayerCurLife());
@@ -399,6 +399,9 @@ public class UiTests : GameTest
         Assert.Equal(new[] { "Note", "Vision", "Tutorial", "Flash" }, Shown("HUD/MainGameUI/Buttons"));
         Assert.Equal(Color.white, Tint("Tutorial"));
         Assert.Equal("Btn_Flash_Off", Find("HUD/MainGameUI/Buttons/Flash/Icon").GetComponent<UISprite>().spriteName);
+        Click(Find("HUD/MainGameUI/Buttons/Flash"));
+        Assert.True(MoveChar.FindPlayer().IsFlashOn());
+        Assert.Equal("Btn_Flash_On", Find("HUD/MainGameUI/Buttons/Flash/Icon").GetComponent<UISprite>().spriteName);
 
         Click(Find("HUD/MainGameUI/Buttons/Note"));
         Assert.Equal(new[] { Color.white, Color.gray, Color.gray }, new[] { "Note", "Vision", "Tutorial" }.Select(Tint));
