@@ -233,11 +233,11 @@ public class AlbumUIManager : UiBase
 
 		var	achiveTmp = GetAchievemet(_albumList.Rows[selectedItemNum].Achievement_ID);
 
-		// Locked entries show the clue text and no image; the use button keeps its state from the
-		// last unlocked entry.
-		if(!achiveTmp.clear)
+		// Locked entries show the clue text and no image, an entry missing from the saved list
+		// shows nothing; the use button keeps its state from the last unlocked entry.
+		if(achiveTmp == null || !achiveTmp.clear)
 		{
-			itemDes1.text = DBRoader.Instance.GetText(achiveTmp.row.ClueDesTextID);
+			itemDes1.text = achiveTmp == null ? string.Empty : DBRoader.Instance.GetText(achiveTmp.row.ClueDesTextID);
 
 			uiTexture.mainTexture = null;
 			uiTexture.gameObject.SetActive(false);

@@ -78,6 +78,7 @@ public class CStatus
 			nMaxStamina                             = _status.nMaxStamina;		
 
 			nRunStaminaValue                        = _status.nRunStaminaValue;		
+			nEvadeStaminaValue                      = _status.nEvadeStaminaValue;
 
 			nPlusCureStamina                        = _status.nPlusCureStamina;		
 			nMinusCureStamina                       = _status.nMinusCureStamina;

@@ -122,7 +122,7 @@ public class CharStatus : MonoBehaviour
 				AudioManager.Instance.AddEffectBgmAndPlay( AudioManager.E_FxSound.HEAVY_BREATHING,
 				                                          AudioManager.E_SoundType.FX);
 			}
-			else if( false == isHeartBeatSound)
+			else if( false == debuffStatus.GetDebuff(Debuff.E_Debuff.CanX) && false == isHeartBeatSound)
 			{
 				isHeartBeatSound = true;
 				AudioManager.Instance.AddEffectBgmAndPlay( AudioManager.E_FxSound.HEARTBEAT,
@@ -620,9 +620,9 @@ public class CharStatus : MonoBehaviour
 	{
 		bool isExit = false;
 
-		// Ends at once if running or evading is already locked out, so stamina does not drain
-		// while exhausted.
-		if( false == isRunPossible || false == isEvadePossible)
+		// Ends at once if running is already locked out, so stamina does not drain while
+		// exhausted.
+		if( false == isRunPossible)
 		{
 			isExit = true;
 		}

@@ -46,7 +46,8 @@ public class DamagedEffectFullScreen : MonoBehaviour
 		
 		float fWaitTime = 0.0f;
 		fWaitTime = OpacityTime;
-		StartCoroutine( StopDamage( fWaitTime));
+		StopCoroutine("StopDamage");
+		StartCoroutine("StopDamage", fWaitTime);
 	}
 	
 	private IEnumerator StopDamage( float waitTime)

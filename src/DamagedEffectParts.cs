@@ -76,6 +76,10 @@ public class DamagedEffectParts : MonoBehaviour
 			nCurrentIndex = 0;
 			return;
 		}
+		if(null != m_SelectedEffectPart)
+		{
+			StopDamagedEffect(); 
+		}
 		m_SelectedEffectPart = Instantiate((Transform)SelectedDamagedEffectPartsList[nCurrentIndex]);
 		if(null == m_SelectedEffectPart)
 		{
@@ -90,22 +94,18 @@ public class DamagedEffectParts : MonoBehaviour
 		// scales and is removed after its display time.
 		if(nCurrentIndex < (MAX_EFFECT_COUNT-1))
 		{
-			if(null != m_SelectedEffectPart)
-			{
-				StopDamagedEffect(); 
-			}
-			StartCoroutine( ConitnueDamage( 0.01f));
+			StartCoroutine("ConitnueDamage", 0.01f);
 		}else{
 			Vector3 originalScale = m_SelectedEffectPart.gameObject.transform.localScale;
 			TweenAlpha.Begin(m_SelectedEffectPart.gameObject, ScaleingTime, 0.0f);
 			TweenScale.Begin(m_SelectedEffectPart.gameObject, OpacityTime, new Vector3(originalScale.x * ScaleValue, originalScale.y * ScaleValue, originalScale.z * ScaleValue));
 
 			float fWaitTime = 0.0f;
-			// The wait takes the smaller of OpacityTime and ScaleValue, then adds StopTime, e.g.
+			// The wait takes the smaller of OpacityTime and ScaleingTime, then adds StopTime, e.g.
 			// 0.5 and 1.2 with StopTime 0.3 gives 0.8 s.
-			if(OpacityTime > ScaleValue)
+			if(OpacityTime > ScaleingTime)
 			{
-				fWaitTime = ScaleValue;
+				fWaitTime = ScaleingTime;
 			}else{
 				fWaitTime = OpacityTime;
 			}
@@ -156,6 +156,7 @@ public class DamagedEffectParts : MonoBehaviour
 		}
 		
 		StopCoroutine("StopDamage");
+		StopCoroutine("ConitnueDamage");
 	}
 	
 	private IEnumerator ConitnueDamage( float fWaitTime)

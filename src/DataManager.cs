@@ -287,6 +287,8 @@ public class DataManager : MonoBehaviour
 		List<InGameSaveData> loadDataList = null;
 
 		loadDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
+		if (loadDataList == null)
+			return;
 
 		GameObject go = GameObject.FindGameObjectWithTag("Player");
 
@@ -482,9 +484,9 @@ public class DataManager : MonoBehaviour
 
         try
         {
-            bool isClear2 = achivelist.FirstOrDefault(t => t.id.Equals("A_7")).clear;
-            bool isClear3 = achivelist.FirstOrDefault(t => t.id.Equals("A_12")).clear;
-            bool isClear4 = achivelist.FirstOrDefault(t => t.id.Equals("A_19")).clear;
+            bool isClear2 = achivelist?.FirstOrDefault(t => t.id.Equals("A_7"))?.clear == true;
+            bool isClear3 = achivelist?.FirstOrDefault(t => t.id.Equals("A_12"))?.clear == true;
+            bool isClear4 = achivelist?.FirstOrDefault(t => t.id.Equals("A_19"))?.clear == true;
 
             // The highest achievement wins: A_19 over A_12 over A_7.
             if (isClear4)

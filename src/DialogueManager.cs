@@ -360,7 +360,7 @@ public class DialogueManager : MonoBehaviour
                             {
                                 string subTextSpeed = textTemp.Substring(i + 2, textSpeedIndex - 2);
                                 float result = 0;
-                                if (float.TryParse(subTextSpeed, out result))
+                                if (float.TryParse(subTextSpeed, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
                                 {
                                     tempTextSpeed = result;
                                     Utility.Log("textSpeedChane TextSpeed : " + result);
@@ -378,11 +378,11 @@ public class DialogueManager : MonoBehaviour
                 // 7; "[-]" closes the colour and i jumps 2.
                 if (isAddMode == false)
                 {
-                    int colorindex = i + colorFormat.Length - 1;
+                    int colorindex = Mathf.Min(i + colorFormat.Length, textTemp.Length) - 1;
                     string colorString = string.Empty;
                     if (colorindex < textTemp.Length)
                     {
-                        colorString = textTemp.Substring(i, colorFormat.Length);
+                        colorString = textTemp.Substring(i, colorindex - i + 1);
                         if (colorString.Contains("-]"))
                         {
                             strAdd = "[-]";
@@ -700,8 +700,7 @@ public class DialogueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stopping the coroutine skips its own cleanup, so that cleanup is repeated here, apart from
-    /// turning the player's audio listener back on.
+    /// Stopping the coroutine skips its own cleanup, so that cleanup is repeated here.
     /// </summary>
     public void SkipCutSceneEvent()
     {
@@ -714,6 +713,11 @@ public class DialogueManager : MonoBehaviour
         cutSceneScript.Hide();
         SceneManagerComa.Instance.UiCameraModeOn(false);
         AudioManager.Instance.PlayAllEffectBgm();
+        MoveChar MC = MoveChar.FindPlayer();
+        if (MC != null)
+        {
+            MC.SetAudioListenerEnable(true);
+        }
         if (moveSceneFunc_ != null)
         {
             moveSceneFunc_();

@@ -1083,12 +1083,14 @@ public class EventNavigator : MonoBehaviour {
 		// restores the starting layout.
 		foreach(GameObject activeObj in active_Objects)
 		{
+			if(activeObj == null) continue;
 			activeObj.SetActive(!activeObj.activeSelf);
 			Utility.Log("switch "+activeObj.name+"/active : "+activeObj.activeSelf);
 		}
 		
 		foreach(GameObject reverseActRulesObj in reverseActive_Objects)
 		{
+			if(reverseActRulesObj == null) continue;
 			reverseActRulesObj.SetActive(!reverseActRulesObj.activeSelf);
 			Utility.Log("switch "+reverseActRulesObj.name+"/active : "+reverseActRulesObj.activeSelf);
 		}

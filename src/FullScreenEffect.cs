@@ -55,7 +55,8 @@ public class FullScreenEffect : MonoBehaviour {
 		TweenAlpha.Begin(effectSprite.gameObject, fadeInTime, 1f);
 		float waitTime = 0;
         waitTime = opacityTime;
-		StartCoroutine(StopDamage(waitTime));
+		StopCoroutine("StopDamage");
+		StartCoroutine("StopDamage", waitTime);
 	}
 
 	private void OnDisable()

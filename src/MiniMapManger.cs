@@ -59,20 +59,20 @@ public class MiniMapManger : UiBase
 		for(int i = 0; i < this.openMiniMapRowList.Count; i++)
 		{
 			path = "Prefab/UI/MiniMap/Scene/" + this.openMiniMapRowList[i].row.MapName;
-			GameObject obj = GameObject.Instantiate(Resources.Load(path)as GameObject);
+			GameObject obj = Resources.Load(path)as GameObject;
 			if(obj == null)
 			{
 				Utility.LogError("Load Fail :" + path);
 				return;
 			}
+			obj = GameObject.Instantiate(obj);
 			obj.transform.parent = this.tmMiniMapGroup;
 			obj.transform.localPosition = Vector3.zero;		
 			this.openMiniMapRowList[i].go = obj;
 			obj.SetActive(false);
 		}
 
-		// Map objects are only kept for the player marker when the first map shown is the player's
-		// own scene map; this holds on open because LoadDB starts the view on that map.
+		// Only the objects of the player's own scene map are kept for the player marker.
 		for(int i = 0; i < this.openMiniMapRowList.Count; i++)
 		{
 			MiniMapObject[] tempMiniMapObject = null;
@@ -85,7 +85,7 @@ public class MiniMapManger : UiBase
 			for(int j = 0; j < tempMiniMapObject.Length; j++)
 			{
 				tempMiniMapObject[j].Init();
-				if(this.currentViewMiniMapNum == this.currentSceneMiniMapNum)
+				if(i == this.currentSceneMiniMapNum)
 				{ 
 					this.currentMiniMapCheckList.Add(tempMiniMapObject[j]); 
 					

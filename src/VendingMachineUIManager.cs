@@ -278,9 +278,7 @@ public class VendingMachineUIManager : UiBase
         itemDes1.text = DBRoader.Instance.GetText(item.DescriptionText1);
         itemDes2.text = DBRoader.Instance.GetText(item.DescriptionText3);
 
-        // The "0,0" format adds group separators but also pads to two digits, so a price of 5
-        // shows as "05".
-        string priceText = String.Format("{0:0,0}{1}",list[selectedItemNum].price, wonSymbol);
+        string priceText = String.Format("{0:#,0}{1}",list[selectedItemNum].price, wonSymbol);
         itemTitle.text = DBRoader.Instance.GetText(item.ItemName_ID) + " [ff0101]" + priceText;
 
         uiTexture.gameObject.SetActive(true);
@@ -332,8 +330,9 @@ public class VendingMachineUIManager : UiBase
     private void ShowItemGetMessage()
     {
 			isBuyItem = true;
-                // Coins are taken and the item given only in the confirm callback; isBuyItem stays
-                // set until that callback ends.
+			int buyItemNum = selectedItemNum;
+                // Coins are taken and the checked item given only in the confirm callback; isBuyItem
+                // stays set until that callback ends.
                 DialogueManager.Instance.ShowMessage(DBRoader.Instance.GetText(itemGetTextId),
                 delegate ()
                 {
@@ -352,12 +351,12 @@ public class VendingMachineUIManager : UiBase
 					int coinValue = DBRoader.Instance.GetItemDB().GetRow(coinId).AddValue;
 					// Integer division: a price of 1,200 with a coin value of 500 costs 2 coins,
 					// dropping the remainder.
-					int getItemBuyCoinCount = itemList[selectedItemNum].price/coinValue;
+					int getItemBuyCoinCount = itemList[buyItemNum].price/coinValue;
 
                     // 코인 삭제.
                     ItemManager.Instance.RemoveItem(coinId, getItemBuyCoinCount);
 					
-					ItemManager.Instance.AddItemAndEffectSound(itemList[selectedItemNum].id, itemList[selectedItemNum].count);
+					ItemManager.Instance.AddItemAndEffectSound(itemList[buyItemNum].id, itemList[buyItemNum].count);
                     ItemManager.Instance.ResetItemViewInfo();
 
                     ResetUserCoin();

@@ -70,12 +70,14 @@ public class VisionManager : UiBase
 
     public override void Hide()
     {
-        playerMoveCharScript.SetVisionIconActive(false);
+        if (playerMoveCharScript != null)
+            playerMoveCharScript.SetVisionIconActive(false);
         UiManager.Instance.PlayerUIShowMode(false);
 
         viewVisionNumList.Clear();
 
-        DialogueManager.Instance.HideMessage();
+        if (DialogueManager.Instance != null)
+            DialogueManager.Instance.HideMessage();
 
         StopCoroutine("EndMessageCoroutine");
         Destroy(this.gameObject);

@@ -191,7 +191,7 @@ public class BaseTests : GameTest
         Assert.Equal("UIAnchor", shown[0].parent.tag);
         Assert.Equal(-50f, shown[0].localPosition.z);
 
-        Engine.Seconds(0.6f);
+        Engine.Seconds(0.3f);
         Assert.Equal(0f, shown[0].GetComponent<UISprite>().alpha);
         Assert.True(shown[0] != null);
         Engine.Seconds(0.3f);

@@ -151,6 +151,14 @@ public class DataTests : GameTest
         Assert.Equal("19", data.GetMainPageBgName());
         data.ResetSaveMainPageBgName();
         Assert.Equal("MainPage", data.GetMainPageBgName());
+
+        // A_7 and A_19 missing from the saved list: A_12 still counts.
+        save = data.GetLoadOutGameData();
+        save.AchievementList.RemoveAll(a => a.id != "A_12");
+        data.SaveOutGameData(save);
+        PlayerPrefs.DeleteKey("BgChageFirst");
+        data.SettingFirstChangeBg();
+        Assert.Equal("12", data.GetMainPageBgName());
     }
 
     [Fact]

@@ -150,6 +150,14 @@ public class EventTests : GameTest
         Tap(KeyCode.K, 2f);
         Assert.True(QuestManager.Instance.IsClearQuest("Q_5"));
         Assert.Equal(-300f, Player.position.x);
+
+        // Skipped from outside, the player hears again.
+        AudioListener ear = Get<AudioListener>(Player.GetComponent<MoveChar>(), "audioListener");
+        DialogueManager.Instance.CutScene("CT_3", null);
+        Engine.Seconds(0.5f);
+        Assert.False(ear.enabled);
+        DialogueManager.Instance.SkipCutSceneEvent();
+        Assert.True(ear.enabled);
         NoExceptions();
     }
 
@@ -193,6 +201,7 @@ public class EventTests : GameTest
         Play();
         EventNavigator navi = GameObject.Find("Navi_SWITCH").GetComponent<EventNavigator>();
         GameObject on = navi.active_Objects[0], off = navi.reverseActive_Objects[0];
+        navi.active_Objects = new[] { null, on };
         Walk("Navi_SWITCH");
         Tap(KeyCode.E);
         Assert.True(!on.activeSelf && off.activeSelf);

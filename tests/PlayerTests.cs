@@ -105,6 +105,17 @@ public class PlayerTests : GameTest
         StandAt("Navi_STAIRS_UP");
         Engine.Tap(KeyCode.W);
         Assert.Equal(20, Status.GetPlayerCurStamina());
+
+        // Run back before evade: running drains again.
+        Char.GetStatus().nRunStaminaValue = 30;
+        Engine.Seconds(2.5f);
+        Engine.Tap(KeyCode.Space);
+        while (!Status.IsPlayerRunPossible()) Engine.Frame();
+        Assert.False(Status.IsPlayerEvadePossible());
+        Engine.Press(KeyCode.LeftArrow);
+        Engine.Press(KeyCode.LeftShift);
+        Engine.Seconds(0.5f);
+        Assert.True(Status.GetPlayerCurStamina() < 30);
         NoExceptions();
     }
 

@@ -90,6 +90,13 @@ public class UiTests : GameTest
         Tap(KeyCode.Escape);
         Assert.Null(Find("AlbumUi(Clone)"));
         Assert.True(menu.IsButtonControlPossible());
+
+        // A row whose achievement the saved list lacks shows nothing.
+        data.AchievementList.RemoveAll(a => a.id == "A_2");
+        DataManager.Instance.SaveOutGameData(data);
+        Click(Find("Title/MainUi/Buttons/Album"));
+        Tap(KeyCode.RightArrow);
+        Assert.Equal("", Text("AlbumUi(Clone)/Inner/Des"));
         NoExceptions();
     }
     /// <summary>The player steps on the marker, which shows its screen effects.</summary>
@@ -280,6 +287,7 @@ public class UiTests : GameTest
         Tap(KeyCode.E, 12);
         Assert.Contains("You bought the item.", Screen());
         Tap(KeyCode.RightArrow);
+        Click(Find("VendingMachineUi(Clone)/Grid/item_1"));
         Click(Find("DialogueUi"));
         Assert.Equal(1, ItemManager.Instance.GetItemCount("I_4"));
         Assert.Equal(0, ItemManager.Instance.GetItemCount("I_1"));
@@ -292,7 +300,6 @@ public class UiTests : GameTest
 
         ItemManager.Instance.AddItem("I_1", 2);
         ItemManager.Instance.AddItem("I_8", 35);
-        Tap(KeyCode.RightArrow);
         Tap(KeyCode.E, 12);
         Assert.Contains("There is no room in the bag.", Screen());
         Tap(KeyCode.E, 12);
