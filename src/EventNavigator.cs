@@ -337,7 +337,7 @@ public class EventNavigator : MonoBehaviour {
 		
 		ObjectEventNavi objectEventNaviScirpt = null;
 		objectEventNaviScirpt = other.GetComponent<ObjectEventNavi>();
-		if(objectEventNaviScirpt != null && !objectEventNaviScirpt.IsNullEventNavi())
+		if(objectEventNaviScirpt != null && objectEventNaviScirpt.IsEventNavi(this))
 		{
 			objectEventNaviScirpt.SetEventNavi(null);
 		}

@@ -13,6 +13,11 @@ public class ObjectEventNavi : MonoBehaviour
 		return eventNavi == null;
 	}
 
+	public bool IsEventNavi(EventNavigator navi)
+	{
+		return eventNavi == navi;
+	}
+
 	public void SetEventNavi(EventNavigator navi)
 	{
 		eventNavi = navi;
