@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>The jobs that run on the stand-ins alone, each started as the game starts it.</summary>
+/// <summary>The parts of the game that run on the stand-ins alone, each started as the game starts it.</summary>
 public class BaseTests : GameTest
 {
     static GameObject Heart(string name)

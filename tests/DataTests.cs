@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Tables and texts, quests, items, achievements and saved data (issue 3).</summary>
+/// <summary>Tables and texts, quests, items, achievements and saved data.</summary>
 public class DataTests : GameTest
 {
     /// <summary>The managers on one object, started in ScriptManager's order after the loader.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Dialogue, cutscenes and the event markers (issue 7), from the game's start and its play scene.</summary>
+/// <summary>Dialogue, cutscenes and the event markers, from the game's start and its play scene.</summary>
 public class EventTests : GameTest
 {
     static uiDialogue Box { get { return DialogueManager.Instance._uiDialogue; } }

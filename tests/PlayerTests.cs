@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>The player (issue 6): walking, running, life, game over, stamina, afflictions, from the game's start.</summary>
+/// <summary>The player: walking, running, life, game over, stamina, afflictions, from the game's start.</summary>
 public class PlayerTests : GameTest
 {
     static StatusManager Status { get { return StatusManager.Instance; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>The start, scene moves, audio and input (issue 4), each from the game's own start.</summary>
+/// <summary>The start, scene moves, audio and input, each from the game's own start.</summary>
 public class StartTests : GameTest
 {
     static void Boot()
