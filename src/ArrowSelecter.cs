@@ -85,7 +85,7 @@ public class ArrowSelecter : MonoBehaviour
 	public void SetUiTextureBg(string bgName) {
 
 		string texturePath = "Coma/Texture/AlbumUI/AlbumImage/" + bgName;
-		Texture2D newTexure = (Texture2D)Resources.Load(texturePath, typeof(Texture2D)) as Texture2D;
+		Texture2D newTexure = Resources.Load(texturePath, typeof(Texture2D)) as Texture2D;
 		if(newTexure != null) {
 			uiTextureBG.mainTexture = newTexure;
 		}
@@ -460,7 +460,7 @@ public class ArrowSelecter : MonoBehaviour
 			arrow.SetActive(bIsActive);
 
 			// goButtons is indexed by the enum value.
-			UISprite mButtonNeW = goButtons[(int)(e_arrow)].GetComponent<UISprite>();
+			UISprite mButtonNeW = goButtons[(int)e_arrow].GetComponent<UISprite>();
 			if (mButtonNeW != null)
 			{
 			}

@@ -635,7 +635,7 @@ public class CharStatus : MonoBehaviour
 			
 			// Reaching 0 locks both running and evading; they come back only in
 			// StaminaIncreaseCoroutine once stamina rises to each threshold.
-			isExit = _status.nCurStamina <= 0 ? true : false;
+			isExit = _status.nCurStamina <= 0;
 			if( isExit)
 			{
 				isRunPossible = false;
@@ -702,7 +702,7 @@ public class CharStatus : MonoBehaviour
 
 			SetIncreaseStamina();
 			
-			isExit = _status.nCurStamina >= _status.nMaxStamina ? true : false;
+			isExit = _status.nCurStamina >= _status.nMaxStamina;
 
 			// Run and evade unlock separately: with the defaults run comes back at 30 stamina and
 			// evade at 50.
@@ -780,7 +780,7 @@ public class CharStatus : MonoBehaviour
 	{
 		AddStamina(reduceEvadeStamina);
 
-		bool isMinusStamina = _status.nCurStamina <= 0 ? true : false;
+		bool isMinusStamina = _status.nCurStamina <= 0;
 		if( isMinusStamina)
 		{
 			isRunPossible = false;

@@ -223,7 +223,7 @@ public class DBRoader : MonoBehaviour
 			return null;
 
 		// E_Languege and GoogleLanguages.Language list the languages in the same order.
-		string language = ((GoogleLanguages.Language)(int)ApplicationManager.forceLanguege).ToString().Substring(1);
+		string language = ((GoogleLanguages.Language)ApplicationManager.forceLanguege).ToString().Substring(1);
 		int column = System.Array.IndexOf(header, language);
 		if (column > 0 && !string.IsNullOrEmpty(row[column]))
 			return row[column];

@@ -78,8 +78,8 @@ public class DialogueManager : MonoBehaviour
             uiRoot = GameObject.Find("UIRoot");
         }
             
-        goDialogueUi = Instantiate(Resources.Load<GameObject>("Prefab/UI/DialogueUi")) as GameObject;
-        goCutSceneUi = Instantiate(Resources.Load<GameObject>("Prefab/UI/CutSceneUi")) as GameObject;
+        goDialogueUi = Instantiate(Resources.Load<GameObject>("Prefab/UI/DialogueUi"));
+        goCutSceneUi = Instantiate(Resources.Load<GameObject>("Prefab/UI/CutSceneUi"));
 
         // The Instantiate calls above run first, so a missing prefab fails in Instantiate before
         // these checks run.

@@ -927,7 +927,7 @@ public class EventNavigator : MonoBehaviour {
 		}
 		else
 		{
-			AudioManager.Instance.Play2dBGM(eventSoundClip, 0ul);
+			AudioManager.Instance.Play2dBGM(eventSoundClip, 0);
 		}
 	}
 	
@@ -1166,8 +1166,8 @@ public class EventNavigator : MonoBehaviour {
 		_naviEvent.eventNavigator = this;
 		// These callbacks start and stop the marker pulse when the player makes this event the
 		// active one.
-		_naviEvent.ActiveEnterFunc = new MoveChar.NavigatorFunc(ActiveEnterEvent); 
-		_naviEvent.ActiveOutFunc = new MoveChar.NavigatorFunc(ActiveOutEvent);
+		_naviEvent.ActiveEnterFunc = ActiveEnterEvent;
+		_naviEvent.ActiveOutFunc = ActiveOutEvent;
 		_naviEvent.atlasTextureNumber = atlasTextureNum;
 		
 		// The sound and bookkeeping are appended to the chosen action, so they run after it on

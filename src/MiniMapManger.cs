@@ -142,7 +142,7 @@ public class MiniMapManger : UiBase
 		}
 		// The old map is hidden 0.1 seconds later rather than straight away, so the new one is
 		// already active when the old one goes.
-		base.Invoke("NotViewMiniMapOff", 0.1f);
+		Invoke("NotViewMiniMapOff", 0.1f);
 
 		this.goLeftArrow.gameObject.SetActive(true);
 		this.goRightArrow.gameObject.SetActive(true);

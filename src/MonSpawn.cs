@@ -22,7 +22,7 @@ public class MonSpawn : MonoBehaviour
 
 	void OnEnable()
 	{
-		GameObject goSpawn = Instantiate(spawnPrefabs[NPCType]) as GameObject;
+		GameObject goSpawn = Instantiate(spawnPrefabs[NPCType]);
 		goSpawn.name = spawnPrefabs[NPCType].name;
 		goSpawn.transform.parent = this.transform;
 

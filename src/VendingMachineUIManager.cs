@@ -185,7 +185,7 @@ public class VendingMachineUIManager : UiBase
         {
             // Only the body of the current machine type is shown; goVendingMachine needs at least
             // MAX entries.
-            goVendingMachine[i].SetActive((currentType == i) ? true : false);
+            goVendingMachine[i].SetActive(currentType == i);
         }
 
         for (int i = 0; i < _VendingItemList[currentType].Count; ++i)
@@ -273,7 +273,7 @@ public class VendingMachineUIManager : UiBase
             return;
         }
 
-        var item = list[selectedItemNum].itemRow as Google2u.ItemDataRow;
+        var item = list[selectedItemNum].itemRow;
 
         itemDes1.text = DBRoader.Instance.GetText(item.DescriptionText1);
         itemDes2.text = DBRoader.Instance.GetText(item.DescriptionText3);

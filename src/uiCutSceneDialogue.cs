@@ -31,7 +31,7 @@ public class uiCutSceneDialogue : MonoBehaviour {
         nextTextArrow.SetActive(false);
 
 		// The skip button and key work only after the game has been cleared at least once.
-		isViewGameEnding = (ApplicationManager.gameClearCount > 0) ? true : false;
+		isViewGameEnding = ApplicationManager.gameClearCount > 0;
 		goSkipBtn.SetActive(isViewGameEnding);
     }
 	
@@ -71,7 +71,7 @@ public class uiCutSceneDialogue : MonoBehaviour {
         }
 
         // Maps a 0–255 alpha to 0–1, e.g. 128 gives about 0.5.
-        float alphaValue = (1.0f / 255.0f) * (float)alpha;
+        float alphaValue = (1.0f / 255.0f) * alpha;
 
         maFadeInOut.color = new Color(0, 0, 0, alphaValue);
     }
@@ -160,7 +160,7 @@ public class uiCutSceneDialogue : MonoBehaviour {
             return false;
         }
 
-        currentCutSceneRow = cutSceneTextDB.GetRow(currentCutSceneId) as Google2u.CutsceneTextRow;
+        currentCutSceneRow = cutSceneTextDB.GetRow(currentCutSceneId);
 
         if (currentCutSceneRow == null)
         {
