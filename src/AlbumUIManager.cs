@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using static Utility;
 using static Inventory;
 using Google2u;
 using System.Linq;

@@ -304,9 +304,7 @@ public class CharStatus : MonoBehaviour
 	{
 		if( null == debuffStatus)		{	return false;		}
 
-		bool isChangeValue = debuffStatus.RemoveDebuff(eDebuff, isCure);
-
-		return isChangeValue;
+		return debuffStatus.RemoveDebuff(eDebuff, isCure);
 	}
 
 	public void SetBlightedShow( bool active, bool isInActiveCure)
@@ -531,14 +529,11 @@ public class CharStatus : MonoBehaviour
 	/// </summary>
 	private IEnumerator GameOverCoroutine()
 	{
-		float overSoundTime = playerDeadSoundDelay;
-		float waitUiOnTime = playerGameOverUiDelay;
-
-		yield return new WaitForSeconds(overSoundTime);
+		yield return new WaitForSeconds(playerDeadSoundDelay);
 
 		AudioManager.Instance.Play2dEffect(AudioManager.E_FxSound.GAME_OVER);
 
-		yield return new WaitForSeconds(waitUiOnTime);
+		yield return new WaitForSeconds(playerGameOverUiDelay);
 		
 		UiManager.Instance.GameOverOn();
 	}

@@ -44,10 +44,8 @@ public class DamagedEffectFullScreen : MonoBehaviour
 		DamagedEffectFullObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		TweenAlpha.Begin(DamagedEffectFullObject, ScaleingTime, 0.0f);
 		
-		float fWaitTime = 0.0f;
-		fWaitTime = OpacityTime;
 		StopCoroutine("StopDamage");
-		StartCoroutine("StopDamage", fWaitTime);
+		StartCoroutine("StopDamage", OpacityTime);
 	}
 	
 	private IEnumerator StopDamage( float waitTime)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using static Utility;
 using System.Linq;
 
 /// <summary>
@@ -184,9 +183,7 @@ public class DataManager : MonoBehaviour
             return null;
 		}
 
-        List<InGameSaveData> loadDataList = null;
-
-        loadDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
+        List<InGameSaveData> loadDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
 
         if (loadDataList == null)
         {
@@ -249,9 +246,7 @@ public class DataManager : MonoBehaviour
             return;
         }
 
-        List<InGameSaveData> saveDataList = null;
-
-        saveDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
+        List<InGameSaveData> saveDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
 
         if (saveDataList == null)
         {
@@ -284,9 +279,7 @@ public class DataManager : MonoBehaviour
 
         UiManager.IsGameStart = false;
 		
-		List<InGameSaveData> loadDataList = null;
-
-		loadDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
+		List<InGameSaveData> loadDataList = SaveUtility.LoadPrefs<InGameSaveData>(dataKey);
 		if (loadDataList == null)
 			return;
 
@@ -510,8 +503,7 @@ public class DataManager : MonoBehaviour
 
     public string GetMainPageBgName()
     {
-        string bgName_tmp = PlayerPrefs.GetString("OptionBgName", GetMainPageBgNameDefault());
-        return bgName_tmp;
+        return PlayerPrefs.GetString("OptionBgName", GetMainPageBgNameDefault());
     }
 
     string GetMainPageBgNameDefault()

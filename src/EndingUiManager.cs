@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Utility;
 
 /// <summary>
 /// Ending screen: adds one clear, unlocks the background for the highest ending reached, then

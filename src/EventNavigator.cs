@@ -318,8 +318,7 @@ public class EventNavigator : MonoBehaviour {
 			return;
 		}
 		
-		ObjectEventNavi objectEventNaviScirpt = null;
-		objectEventNaviScirpt = other.GetComponent<ObjectEventNavi>();
+		ObjectEventNavi objectEventNaviScirpt = other.GetComponent<ObjectEventNavi>();
 		// The first navigator entered is kept. A second overlapping navigator cannot replace it
 		// until the object exits the first one.
 		if(objectEventNaviScirpt != null && objectEventNaviScirpt.IsNullEventNavi())
@@ -335,8 +334,7 @@ public class EventNavigator : MonoBehaviour {
 			return;
 		}
 		
-		ObjectEventNavi objectEventNaviScirpt = null;
-		objectEventNaviScirpt = other.GetComponent<ObjectEventNavi>();
+		ObjectEventNavi objectEventNaviScirpt = other.GetComponent<ObjectEventNavi>();
 		if(objectEventNaviScirpt != null && objectEventNaviScirpt.IsEventNavi(this))
 		{
 			objectEventNaviScirpt.SetEventNavi(null);
@@ -902,8 +900,7 @@ public class EventNavigator : MonoBehaviour {
 		
 		// The first call toggles the switch objects as the player enters hiding.
 		SetSwitchUnlock();
-		bool check = playerMoveCharScript.HideModeOnOff();
-		if(check == false)
+		if(playerMoveCharScript.HideModeOnOff() == false)
 		{
 			CabinetManager cabiMg = this.transform.GetComponentInParent<CabinetManager>();
 			if(cabiMg != null)
@@ -1394,7 +1391,7 @@ public class EventNavigator : MonoBehaviour {
 	void OnEventFrontMove()
 	{
 		Utility.Log("OnEventFrontMove");
-		float delay = GetFadeMoveDelay();;
+		float delay = GetFadeMoveDelay();
 		SceneManagerComa.Instance.MoveEventStart(delay,true,this); 
 	}
 	
@@ -1539,7 +1536,6 @@ public class EventNavigator : MonoBehaviour {
 		isTouchAble = true;
 		if(eventNaviMaterial != null)
 		{
-			int i = 0;
 			// Unity does not clamp material alpha, so steps of 0.5 every 0.1 s go 0, 0.5, 1.0, 1.5
 			// and the loop stops at 1.5; an interrupted FadeOut can leave a different starting
 			// alpha.
@@ -1547,7 +1543,6 @@ public class EventNavigator : MonoBehaviour {
 			{
 				yield return new WaitForSeconds(fadeSpeedFast);
 				eventNaviMaterial.color = new Color(1f, 1f, 1f, eventNaviMaterial.color.a + 0.5f);
-				i++;
 			}
 		}
 	}
@@ -1557,14 +1552,12 @@ public class EventNavigator : MonoBehaviour {
 		isTouchAble = false;
 		if(eventNaviMaterial != null)
 		{
-			int i = 0;
 			// With steps of 0.8 the alpha goes from 1.5 to 0.7 to -0.1 and the loop stops below
 			// zero, so the fully faded marker ends slightly negative.
 			while(eventNaviMaterial.color.a >=0.0f)
 			{
 				yield return new WaitForSeconds(fadeSpeedFast);
 				eventNaviMaterial.color = new Color(1f, 1f, 1f, eventNaviMaterial.color.a - 0.8f);
-				i++;
 			}
 		}
 	}

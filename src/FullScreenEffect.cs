@@ -53,10 +53,8 @@ public class FullScreenEffect : MonoBehaviour {
         gameObject.SetActive(true);
 
 		TweenAlpha.Begin(effectSprite.gameObject, fadeInTime, 1f);
-		float waitTime = 0;
-        waitTime = opacityTime;
 		StopCoroutine("StopDamage");
-		StartCoroutine("StopDamage", waitTime);
+		StartCoroutine("StopDamage", opacityTime);
 	}
 
 	private void OnDisable()

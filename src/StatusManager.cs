@@ -118,14 +118,11 @@ public class StatusManager : MonoBehaviour
             return;
         }
 
-        int playerMaxLifeValue = playerMaxLife;
-        int playerMaxStaminaValue = playerMaxStamina;
-
         playerCharStatusScript = goPlayer.GetComponent<CharStatus>();
         CStatus status = new CStatus();
         status.InitStatus(
-              playerMaxLifeValue
-            , playerMaxStaminaValue
+              playerMaxLife
+            , playerMaxStamina
             , playerRunStaminaValue
             , playerPlusCureStamina
             , playerMinusCureStamina
