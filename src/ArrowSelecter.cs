@@ -363,9 +363,9 @@ public class ArrowSelecter : MonoBehaviour
 	}
 
 	// 일반적인 게임패드 입력
-	public void ArrowSelect(int num)
+	public void ArrowSelect(int index)
 	{
-		switch (num)
+		switch (index)
 		{
 			case 0: OnGameStart();
 				break;
@@ -460,8 +460,8 @@ public class ArrowSelecter : MonoBehaviour
 			arrow.SetActive(bIsActive);
 
 			// goButtons is indexed by the enum value.
-			UISprite mButtonNeW = goButtons[(int)e_arrow].GetComponent<UISprite>();
-			if (mButtonNeW != null)
+			UISprite buttonSprite = goButtons[(int)e_arrow].GetComponent<UISprite>();
+			if (buttonSprite != null)
 			{
 			}
 		}

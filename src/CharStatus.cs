@@ -951,9 +951,9 @@ public class CharStatus : MonoBehaviour
 		coinDisplayManager.AddCoin( addValue);
 	}
 
-	public void SetCoin( string priceFormat)
+	public void SetCoin( string priceText)
 	{
-		coinDisplayManager.SetCoin( priceFormat);	
+		coinDisplayManager.SetCoin( priceText);	
 	}
 	#endregion Coin
 }

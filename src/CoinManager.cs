@@ -26,9 +26,9 @@ public class CoinManager : MonoBehaviour {
 		ItemPrice.text = priceText;
 	}
 
-	public void SetCoin(string priceFormat)
+	public void SetCoin(string priceText)
 	{
-		ItemPrice.text = priceFormat;
+		ItemPrice.text = priceText;
 	}
 
 	/// <summary>

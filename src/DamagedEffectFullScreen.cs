@@ -14,8 +14,8 @@ public class DamagedEffectFullScreen : MonoBehaviour
 	
 	private void Start()
 	{
-		var objGameObject = GameObject.FindGameObjectWithTag("MainGameUI");
-		DamagedEffectFullObject = objGameObject.transform.Find("DamagedEffectFullObject").gameObject;
+		var mainGameUi = GameObject.FindGameObjectWithTag("MainGameUI");
+		DamagedEffectFullObject = mainGameUi.transform.Find("DamagedEffectFullObject").gameObject;
 		
 		StopDamagedEffect();
 	}

@@ -40,12 +40,12 @@ public class DamagedEffectParts : MonoBehaviour
 		DamagedEffectPartsList_2 = new ArrayList(); 
 		
 		DamagedEffectPositionList = new ArrayList();
-		var objGameObject = GameObject.FindGameObjectWithTag("MainGameUI");
-		for (int i = 0, listCnt = objGameObject.transform.childCount; i < listCnt; i++) 
+		var mainGameUi = GameObject.FindGameObjectWithTag("MainGameUI");
+		for (int i = 0, listCnt = mainGameUi.transform.childCount; i < listCnt; i++) 
 		{
-			if( "UIAnchor" == objGameObject.transform.GetChild(i).transform.tag)
+			if( "UIAnchor" == mainGameUi.transform.GetChild(i).transform.tag)
 			{
-				DamagedEffectPositionList.Add(objGameObject.transform.GetChild(i));
+				DamagedEffectPositionList.Add(mainGameUi.transform.GetChild(i));
 			}
 		}
 
@@ -121,10 +121,10 @@ public class DamagedEffectParts : MonoBehaviour
 		nCurrentIndex = 0;
 		StopDamagedEffect(); 
 		
-		GameObject objGameObject = GameObject.FindGameObjectWithTag("MainGameUI"); 
+		GameObject mainGameUi = GameObject.FindGameObjectWithTag("MainGameUI"); 
 		int nPositionCount = 0;
 		
-		if(null != objGameObject)
+		if(null != mainGameUi)
 		{
 			nPositionCount = DamagedEffectPositionList.Count;				
 		}

@@ -176,9 +176,9 @@ public class DataManager : MonoBehaviour
 	/// When nothing is stored, this writes four empty slots, so a later read never sees a null
 	/// list.
 	/// </summary>
-	public InGameSaveData GetLoadData(int num)
+	public InGameSaveData GetLoadData(int dataNum)
 	{
-		if (num < 0 || num >= maxSaveDataLength)
+		if (dataNum < 0 || dataNum >= maxSaveDataLength)
 		{
             return null;
 		}
@@ -191,15 +191,15 @@ public class DataManager : MonoBehaviour
 
             for (int i = 0; i < maxSaveDataLength; ++i)
             {
-                InGameSaveData caution = new InGameSaveData();
-                caution.isEmptyData = true;
-                loadDataList.Add(caution);
+                InGameSaveData emptyData = new InGameSaveData();
+                emptyData.isEmptyData = true;
+                loadDataList.Add(emptyData);
             }
 
             SaveUtility.SavePrefs(dataKey, loadDataList);
         }
 
-		return loadDataList[num];
+		return loadDataList[dataNum];
 	}
 
 	private InGameSaveData GetSettingSaveData(string saveEventID)
@@ -254,9 +254,9 @@ public class DataManager : MonoBehaviour
 
 		    for (int i = 0; i < maxSaveDataLength; ++i)
 		    {
-                InGameSaveData caution = new InGameSaveData();
-                caution.isEmptyData = true;
-			    saveDataList.Add(caution);
+                InGameSaveData emptyData = new InGameSaveData();
+                emptyData.isEmptyData = true;
+			    saveDataList.Add(emptyData);
 		    }
         }
 

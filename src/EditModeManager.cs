@@ -39,14 +39,14 @@ public class EditModeManager : MonoBehaviour
         buttonPos.width = width;
         buttonPos.height = height;
 
-        string buttonImage = "ViewTiltOn";
+        string buttonText = "ViewTiltOn";
         if(viewFlash == null)
         {
             return;
         }
         if (viewFlash.activeSelf || viewFlashX.activeSelf)
         {
-            buttonImage = "ViewTiltOff";
+            buttonText = "ViewTiltOff";
             viewOn = true;
         }else
         {
@@ -56,7 +56,7 @@ public class EditModeManager : MonoBehaviour
 
         // A press always turns ViewFlash_X off and flips ViewFlash, based on whether either was
         // on.
-        if (GUI.Button(buttonPos, buttonImage))
+        if (GUI.Button(buttonPos, buttonText))
         {
             if(viewOn)
             {

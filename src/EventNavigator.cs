@@ -262,11 +262,11 @@ public class EventNavigator : MonoBehaviour {
 		
 		if(reverseActive_Objects != null)
 		{
-			foreach(GameObject _reverseActive_Objects in reverseActive_Objects)
+			foreach(GameObject reverseActiveChild in reverseActive_Objects)
 			{
-				if(_reverseActive_Objects != null)
+				if(reverseActiveChild != null)
 				{
-					_reverseActive_Objects.SetActive(!activeObjs_StartActive);
+					reverseActiveChild.SetActive(!activeObjs_StartActive);
 				}
 				else
 				{
@@ -1085,11 +1085,11 @@ public class EventNavigator : MonoBehaviour {
 			Utility.Log("switch "+activeObj.name+"/active : "+activeObj.activeSelf);
 		}
 		
-		foreach(GameObject reverseActRulesObj in reverseActive_Objects)
+		foreach(GameObject reverseActiveObj in reverseActive_Objects)
 		{
-			if(reverseActRulesObj == null) continue;
-			reverseActRulesObj.SetActive(!reverseActRulesObj.activeSelf);
-			Utility.Log("switch "+reverseActRulesObj.name+"/active : "+reverseActRulesObj.activeSelf);
+			if(reverseActiveObj == null) continue;
+			reverseActiveObj.SetActive(!reverseActiveObj.activeSelf);
+			Utility.Log("switch "+reverseActiveObj.name+"/active : "+reverseActiveObj.activeSelf);
 		}
 	}
 	

@@ -66,12 +66,12 @@ public class InventoryItemPosGroup : MonoBehaviour
 			// Each row sits one height lower, since heightCount only decreases; with nextLineCount
 			// 5, slot 7 lands at column 2, row -1.
 			Vector3 pos = new Vector3(this.goItemStartPos.transform.position.x + widthCount * width, this.goItemStartPos.transform.position.y + heightCount * height, this.goItemStartPos.transform.position.z);
-			GameObject obj = GameObject.Instantiate(this.goItemStartPos);
-			obj.transform.parent = this.transform;
-			obj.transform.position = pos;
-			obj.name = "item_" + i.ToString();
-			this.ItemObjectList.Add(obj);
-			obj.SetActive(false);
+			GameObject goSlot = GameObject.Instantiate(this.goItemStartPos);
+			goSlot.transform.parent = this.transform;
+			goSlot.transform.position = pos;
+			goSlot.name = "item_" + i.ToString();
+			this.ItemObjectList.Add(goSlot);
+			goSlot.SetActive(false);
 			widthCount++;
 			if(widthCount >= this.nextLineCount)
 			{

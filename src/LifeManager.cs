@@ -55,31 +55,31 @@ public class LifeManager : MonoBehaviour
 		InitLifeList(m_nCurrentLife);
 	}
 
-    public void SetLifeBlighted(int num)
+    public void SetLifeBlighted(int index)
     {
-        SetLife(num, poisonSpriteName);
+        SetLife(index, poisonSpriteName);
     }
 
-    public void SetLifeBleed(int num)
+    public void SetLifeBleed(int index)
     {
-        SetLife(num, bleedingSpriteName);
+        SetLife(index, bleedingSpriteName);
     }
 
-    public void SetLifeOriginal(int num)
+    public void SetLifeOriginal(int index)
     {
-        if (num < 0 || num >= hpSpriteNameArray.Length)
+        if (index < 0 || index >= hpSpriteNameArray.Length)
             return;
 
-        string spriteName = hpSpriteNameArray[num];
-        SetLife(num, spriteName);
+        string spriteName = hpSpriteNameArray[index];
+        SetLife(index, spriteName);
     }
 
-    private void SetLife(int num, string spriteName)
+    private void SetLife(int index, string spriteName)
     {
-        if (num < 0 || num >= m_LifeList.Count)
+        if (index < 0 || index >= m_LifeList.Count)
             return;
 
-        GameObject target = (GameObject)m_LifeList[num];
+        GameObject target = (GameObject)m_LifeList[index];
 
         UISprite[] sprArray = target.GetComponentsInChildren<UISprite>(true);
         UISprite uiSprite = null;
@@ -95,7 +95,7 @@ public class LifeManager : MonoBehaviour
 
             uiSprite.spriteName = spriteName;
 
-            AlphaFade addComponent = null;
+            AlphaFade alphaFade = null;
             switch (spriteName)
             {
                 case bleedingSpriteName:
@@ -104,18 +104,18 @@ public class LifeManager : MonoBehaviour
                     // AlphaFade per sprite.
                     if (uiSprite.gameObject.GetComponent<AlphaFade>() == null)
                     {
-                        addComponent = uiSprite.gameObject.AddComponent<AlphaFade>();
-                        addComponent.SetMinFadeValue(0.5f);
-                        addComponent.SetAddFadeValue(0.05f);
+                        alphaFade = uiSprite.gameObject.AddComponent<AlphaFade>();
+                        alphaFade.SetMinFadeValue(0.5f);
+                        alphaFade.SetAddFadeValue(0.05f);
                     }
                     break;
                 default:
                     // Going back to a normal sprite restores alpha and removes the pulse.
-                    addComponent = uiSprite.gameObject.GetComponent<AlphaFade>();
-                    if (addComponent != null)
+                    alphaFade = uiSprite.gameObject.GetComponent<AlphaFade>();
+                    if (alphaFade != null)
                     {
-                        addComponent.ResetSpriteAlpha();
-                        Destroy(addComponent);
+                        alphaFade.ResetSpriteAlpha();
+                        Destroy(alphaFade);
                     }
                     break;
             }

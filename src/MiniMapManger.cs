@@ -59,17 +59,17 @@ public class MiniMapManger : UiBase
 		for(int i = 0; i < this.openMiniMapRowList.Count; i++)
 		{
 			path = "Prefab/UI/MiniMap/Scene/" + this.openMiniMapRowList[i].row.MapName;
-			GameObject obj = Resources.Load(path)as GameObject;
-			if(obj == null)
+			GameObject goMiniMap = Resources.Load(path)as GameObject;
+			if(goMiniMap == null)
 			{
 				Utility.LogError("Load Fail :" + path);
 				return;
 			}
-			obj = GameObject.Instantiate(obj);
-			obj.transform.parent = this.tmMiniMapGroup;
-			obj.transform.localPosition = Vector3.zero;		
-			this.openMiniMapRowList[i].go = obj;
-			obj.SetActive(false);
+			goMiniMap = GameObject.Instantiate(goMiniMap);
+			goMiniMap.transform.parent = this.tmMiniMapGroup;
+			goMiniMap.transform.localPosition = Vector3.zero;		
+			this.openMiniMapRowList[i].go = goMiniMap;
+			goMiniMap.SetActive(false);
 		}
 
 		// Only the objects of the player's own scene map are kept for the player marker.

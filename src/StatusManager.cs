@@ -340,13 +340,13 @@ public class StatusManager : MonoBehaviour
 
         return true;
     }
-    public void SetPlayerCoin(string priceFormat)
+    public void SetPlayerCoin(string priceText)
     {
         if (playerCharStatusScript == null)
         {
             return;
         }
-        playerCharStatusScript.SetCoin(priceFormat);
+        playerCharStatusScript.SetCoin(priceText);
     }
     /// <summary>
     /// 플레이어중독E정보 획득
