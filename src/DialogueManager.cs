@@ -358,7 +358,7 @@ public class DialogueManager : MonoBehaviour
                             }
                             else
                             {
-                                string subTextSpeed = textTemp.Substring(i + 2, textSpeedIndex - 2);
+                                string subTextSpeed = textTemp.Substring(i + speedFormat.Length, textSpeedIndex - speedFormat.Length);
                                 float result = 0;
                                 if (float.TryParse(subTextSpeed, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
                                 {
